@@ -1,0 +1,13 @@
+namespace PM1703Software.ViewModel
+{
+    /// <summary>
+    /// Модель Главного окна
+    /// </summary>
+    public interface IHostModel
+    {
+        /// <summary>
+        /// Закрывает окно
+        /// </summary>
+        void Close();
+    }
+}
