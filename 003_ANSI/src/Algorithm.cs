@@ -174,7 +174,7 @@ namespace PM1703ReplayTools
 
 			data.SaveToFile(outputFilePath);
 
-			return alarms.Count >= 0;
+			return alarms.Count > 0;
 		}
 
         private void SetCalibrationValues(InstrumentData data)
