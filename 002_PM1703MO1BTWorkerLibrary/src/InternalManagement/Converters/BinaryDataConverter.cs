@@ -18,7 +18,7 @@ namespace PM1703MO1BTWorkerLibrary.InternalManagement.Converters
 
         private string ConvertTechHistoryToString(ITechnologicalHistory techHistory)
         {
-            var convertedData = techHistory.UserName.Take(8).ToList();
+            var convertedData = techHistory.UserName.PadRight(8).Take(8).ToList();
             var tmpData = techHistory.Message.Take(17);
             convertedData.AddRange(tmpData);
             convertedData.Insert(0, Convert.ToChar((byte)techHistory.Type));
@@ -123,6 +123,7 @@ namespace PM1703MO1BTWorkerLibrary.InternalManagement.Converters
                 case ParameterId.ClearSpectrum:
                 case ParameterId.StartTechnologicalReadHistory:
                 case ParameterId.ContinueTechnologicalReadHistory:
+                case ParameterId.SetDNDO:
                     readyData = DeviceParameters.MakeCommand(parameter);
                     cmdBinaryData = new DeviceCmd(null, readyData);
                     dataBinary = cmdBinaryData.BinaryData;

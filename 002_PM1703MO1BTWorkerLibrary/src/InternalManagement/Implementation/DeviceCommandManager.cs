@@ -579,8 +579,8 @@ namespace PM1703MO1BTWorkerLibrary.InternalManagement
         {
             _methodLogger.WriteLog(MethodBase.GetCurrentMethod());
 
-            ParameterId id = fromBegin ? ParameterId.ReadHistoryBlockFirst :
-                ParameterId.ReadHistoryBlockNext;
+            ParameterId id = fromBegin ? ParameterId.StartReadHistory :
+                ParameterId.ContinueReadHistory;
             var cmd = _binaryDataConverter.ConvertToBinaryData(id);
             return DeviceManager.SendData(cmd, out data);
         }
@@ -709,8 +709,8 @@ namespace PM1703MO1BTWorkerLibrary.InternalManagement
         {
             _methodLogger.WriteLog(MethodBase.GetCurrentMethod());
 
-            ParameterId id = fromBegin ? ParameterId.ReadTechnologicalHistoryBlockFirst
-                : ParameterId.ReadTechnologicalHistoryBlockNext;
+            ParameterId id = fromBegin ? ParameterId.StartTechnologicalReadHistory
+                : ParameterId.ContinueTechnologicalReadHistory;
 
             var cmd = _binaryDataConverter.ConvertToBinaryData(id);
             return DeviceManager.SendData(cmd, out data);

@@ -143,7 +143,7 @@ namespace PM1703MO1BTWorkerLibrary.InternalManagement
               break;
             }
             result.AddRange(
-              BitConverter.GetBytes(uint.Parse(item.Replace("0x", ""),
+              BitConverter.GetBytes(uint.Parse(item.Replace("0X", ""),
                                                System.Globalization.NumberStyles.HexNumber)));
           }
           catch (Exception)

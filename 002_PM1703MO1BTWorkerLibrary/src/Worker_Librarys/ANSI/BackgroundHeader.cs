@@ -1,6 +1,3 @@
-using CalibrationCalculationLibrary.AdditionalClasses;
-using DimUnits;
-using PM1703MO1BTWorkerLibrary.ShlzBg;
 
 namespace PM1703MO1BTWorkerLibrary.ANSIHelpers
 {

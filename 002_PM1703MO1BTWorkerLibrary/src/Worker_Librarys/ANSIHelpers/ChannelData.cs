@@ -1,5 +1,4 @@
 using System;
-using PM1703MO1BTWorkerLibrary.ShlzChData;
 
 namespace PM1703MO1BTWorkerLibrary.ANSIHelpers
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using WPFWorkerLibrary.StateMachineHelpers.Toolbox;
 using System.Management;
 
 namespace PM1703MO1BTWorkerLibrary.ConnectionObserver

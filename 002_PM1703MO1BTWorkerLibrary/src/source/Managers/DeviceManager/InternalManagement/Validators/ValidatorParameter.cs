@@ -47,6 +47,7 @@ namespace PM1703MO1BTWorkerLibrary.InternalManagement.Validators
                 case ParameterId.ClearSpectrum:
                 case ParameterId.StartTechnologicalReadHistory:
                 case ParameterId.ContinueTechnologicalReadHistory:
+                case ParameterId.SetDNDO:
                     return paramCount == 0;
 
                 case ParameterId.SetSerialNumber:
