@@ -414,9 +414,9 @@ namespace PM1703DeviceSimulator
         /// </summary>
         private double[] GammaRates()
         {
-            var lines = new List<double[]> { new[] { 121.78, 400 }, new[] { 344.28, 300 }, new[] { 1408.0, 150 } };
+            var lines = new List<double[]> { new[] { 121.78, 2000 }, new[] { 344.28, 1500 }, new[] { 1408.0, 750 } };
             if (_sourcePresent)
-                lines.Add(new[] { 661.66, 400 });
+                lines.Add(new[] { 661.66, 2000 });
 
             var keVPerChannel = 3 * (1 + 0.0005 * (_temperature - 20));
             var rates = new double[Channels];
