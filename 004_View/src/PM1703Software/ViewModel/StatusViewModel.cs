@@ -2,9 +2,7 @@ using System.Collections.Generic;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using PM1703MO1BTWorkerLibrary.Exceptions;
-using PM1703Software.ViewModel.Common;
 using System.Windows;
-using static PM1703Software.ViewModel.Common.BlackWindowViewModel;
 using System.Windows.Input;
 using PM1703Software.Properties;
 
@@ -26,14 +24,13 @@ namespace PM1703Software.ViewModel.Architecture
         Dictionary<ErrorId, string> errorDictionary = new Dictionary<ErrorId, string>()
         {
             [ErrorId.DeviceNotFound] = Resources.DeviceNotFound,
-            [ErrorId.XhgangeCannel] = Resources.ExcahgeCannel,
-            [ErrorId.Timeout] = Resources.TimeOut,
-            [ErrorId.ErrorDeviceRespons] = Resources.DeviceResponseError,
-            [ErrorId.ErrorFormat] = Resources.IncorrectFormat,
+            [ErrorId.ExcahgeCannel] = Resources.ExcahgeCannel,
+            [ErrorId.TimeOut] = Resources.TimeOut,
+            [ErrorId.DeviceResponseError] = Resources.DeviceResponseError,
+            [ErrorId.IncorrectFormat] = Resources.IncorrectFormat,
             [ErrorId.SerialNumber] = Resources.SerialNumber,
-            [ErrorId.CRC] = Resources.Crc,
-            [ErrorId.VersionError] = Resources.VersionError,
-            [ErrorId.BluetoothUBTError] = Resources.ExcahgeCannel
+            [ErrorId.Crc] = Resources.Crc,
+            [ErrorId.VersionError] = Resources.VersionError
         };
         static Status()
         {

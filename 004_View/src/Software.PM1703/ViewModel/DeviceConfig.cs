@@ -797,7 +797,11 @@ namespace PM1703Software.ViewModel
 		private void OnRead(object sender, DeviceDataEventArgs e)
 		{
 			this.FillParams(e.Data);
-			DispatcherHelper.CheckBeginInvokeOnUI(() => this.SyncDeviceTimeCommand.RaiseCanExecuteChanged());
+			DispatcherHelper.CheckBeginInvokeOnUI(() =>
+			{
+				this.SyncDeviceTimeCommand.RaiseCanExecuteChanged();
+				this.WriteCommand.RaiseCanExecuteChanged();
+			});
 		}
 		#endregion
 		#endregion
@@ -887,6 +891,44 @@ namespace PM1703Software.ViewModel
 		#endregion
 
 		#region команды
+
+		private RelayCommand _readCommand;
+		private RelayCommand _writeCommand;
+
+		/// <summary>
+		/// Читает настройки прибора
+		/// </summary>
+		public override RelayCommand ReadCommand
+		{
+			get
+			{
+				return _readCommand ?? (_readCommand = new RelayCommand(() => System.Threading.Tasks.Task.Factory.StartNew(() =>
+					Parent.ActionsHandler.Handle(() =>
+					{
+						Parent.IsBusy = true;
+						Parent.DeviceWorker.ReceiveDeviceData();
+						Parent.IsBusy = false;
+					}))));
+			}
+		}
+
+		/// <summary>
+		/// Записывает в прибор изменённые настройки
+		/// </summary>
+		public override RelayCommand WriteCommand
+		{
+			get
+			{
+				return _writeCommand ?? (_writeCommand = new RelayCommand(() => System.Threading.Tasks.Task.Factory.StartNew(() =>
+					Parent.ActionsHandler.Handle(() =>
+					{
+						Parent.IsBusy = true;
+						Parent.DeviceWorker.SaveDeviceData(Parent.DevData);
+						Parent.IsBusy = false;
+					})),
+					() => Parent.DevData != null));
+			}
+		}
 
 		private RelayCommand _syncDeviceTimeCommand;
 		public RelayCommand SyncDeviceTimeCommand

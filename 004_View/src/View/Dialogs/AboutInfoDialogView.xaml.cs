@@ -1,4 +1,4 @@
-using PM1703Software.ViewModel.Base;
+using System.Windows;
 using System.Windows.Controls;
 
 namespace PM1703Software.View.Dialogs
@@ -11,6 +11,10 @@ namespace PM1703Software.View.Dialogs
         public AboutInfoDialogView()
         {
             InitializeComponent();
+            VersionTextBlock.Text = string.Format("{0}: {1}", Properties.Resources.Software_version,
+                System.Reflection.Assembly.GetExecutingAssembly().GetName().Version);
+            CloseButton.Content = Properties.Resources.Close;
+            CloseButton.Click += (sender, e) => Window.GetWindow(this).Close();
         }
     }
 }

@@ -12,5 +12,18 @@ namespace PM1703Software.View.Dialogs
         {
             InitializeComponent();
         }
+
+        /// <summary>
+        /// Вопрос с ответами "нет" и "да": кнопка закрывает окно с результатом
+        /// </summary>
+        public QuestionDialogView(string header, string message, string no, string yes) : this()
+        {
+            Header.Text = header;
+            Message.Text = message;
+            ActionNo.Content = no;
+            ActionYes.Content = yes;
+            ActionNo.Click += (sender, e) => Window.GetWindow(this).DialogResult = false;
+            ActionYes.Click += (sender, e) => Window.GetWindow(this).DialogResult = true;
+        }
     }
 }

@@ -512,67 +512,67 @@ namespace PM1703Software.ViewModel
             switch (numberOfType)
             {
                 case 1:
-                    result = historyType == HistoryType.TurnOff;
+                    result = historyType == HistoryType.DeviceOff;
                     break;
                 case 2:
-                    result = historyType == HistoryType.TurnOn;
+                    result = historyType == HistoryType.DeviceOn;
                     break;
                 case 3:
                     result = historyType == HistoryType.Calibration;
                     break;
                 case 4:
-                    result = historyType == HistoryType.SetBackground;
+                    result = historyType == HistoryType.Background;
                     break;
                 case 5:
-                    result = historyType == HistoryType.AlarmGamma;
+                    result = historyType == HistoryType.Alaram;
                     break;
                 case 6:
-                    result = historyType == HistoryType.AlarmNeutron;
+                    result = historyType == HistoryType.AlaramN;
                     break;
                 case 7:
-                    result = historyType == HistoryType.DerThreshold1Exceeded;
+                    result = historyType == HistoryType.DerThreshold1Alarm;
                     break;
                 case 8:
-                    result = historyType == HistoryType.DerThreshold2Exceeded;
+                    result = historyType == HistoryType.DerThreshold2Alarm;
                     break;
                 case 9:
-                    result = historyType == HistoryType.DerOverload || historyType == HistoryType.DerOverloadLong;
+                    result = historyType == HistoryType.OverloadDer || historyType == HistoryType.Overload;
                     break;
                 case 10:
-                    result = historyType == HistoryType.DeOverload;
+                    result = historyType == HistoryType.OverloadDe;
                     break;
                 case 11:
-                    result = historyType == HistoryType.DeThreshold1Exceeded;
+                    result = historyType == HistoryType.DeThreshold1Alarm;
                     break;
                 case 12:
-                    result = historyType == HistoryType.DeThreshold2Exceeded;
+                    result = historyType == HistoryType.DeThreshold2Alarm;
                     break;
                 case 13:
-                    result = historyType == HistoryType.DeReset;
+                    result = historyType == HistoryType.ResetDe;
                     break;
                 case 14:
-                    result = historyType == HistoryType.SigmaNumberChange;
+                    result = historyType == HistoryType.ChangedNCoefficent;
                     break;
                 case 15:
-                    result = historyType == HistoryType.SignalingTypeChange;
+                    result = historyType == HistoryType.ChangedSignaling;
                     break;
                 case 16:
-                    result = historyType == HistoryType.VibroStateChange;
+                    result = historyType == HistoryType.ChangedVibro;
                     break;
                 case 17:
-                    result = historyType == HistoryType.BatteryLow || historyType == HistoryType.BatteryLowAndTurnOff;
+                    result = historyType == HistoryType.BatteryLow || historyType == HistoryType.LowBattery;
                     break;
                 case 18:
-                    result = historyType == HistoryType.LightStateChange;
+                    result = historyType == HistoryType.ChangedLight;
                     break;
                 case 19:
-                    result = historyType == HistoryType.SoundStateChange;
+                    result = historyType == HistoryType.ChangedSound;
                     break;
                 case 20:
-                    result = historyType == HistoryType.SigmaGammaChange;
+                    result = historyType == HistoryType.ChangedSigmaGamma;
                     break;
                 case 21:
-                    result = historyType == HistoryType.SigmaNeutronChange;
+                    result = historyType == HistoryType.ChangedSigmaNeutron;
                     break;
 
                 default:

@@ -176,51 +176,51 @@ namespace PM1703Software.Model
         {
             switch (type)
             {
-                case HistoryType.Reset:
+                case HistoryType.DeviceOff:
                     return Properties.Resources.Device_off;
-                case HistoryType.Set:
+                case HistoryType.DeviceOn:
                     return Properties.Resources.Device_on;
-                case HistoryType.Calibrovka:
+                case HistoryType.Calibration:
                     return Properties.Resources.Calibration;
-                case HistoryType.Fon:
+                case HistoryType.Background:
                     return Properties.Resources.Background;
-                case HistoryType.Tre:
+                case HistoryType.Alaram:
                     return Properties.Resources.Alarm_gamma;
-                case HistoryType.Nr:
+                case HistoryType.AlaramN:
                     return Properties.Resources.Alarm_neutron;
-                case HistoryType.Sigma1:
+                case HistoryType.ChangedNCoefficent:
                     return Properties.Resources.Sigma_number_change;
-                case HistoryType.n:
+                case HistoryType.ChangedSigmaNeutron:
                     return Properties.Resources.Sigma_number_change;
-                case HistoryType.S:
+                case HistoryType.ChangedSound:
                     return Properties.Resources.Sound_change;
-                case HistoryType.L:
+                case HistoryType.ChangedLight:
                     return Properties.Resources.Light_change;
-                case HistoryType.ChBat:
+                case HistoryType.BatteryLow:
                     return Properties.Resources.Battery_low;
                 case HistoryType.LowBattery:
                     return Properties.Resources.Battery_low;
-                case HistoryType.g:
+                case HistoryType.ChangedSigmaGamma:
                     return Properties.Resources.Sigma_gamma_change;
-                case HistoryType.r:
+                case HistoryType.ResetDe:
                     return Properties.Resources.Reset_DE;
-                case HistoryType.P1:
+                case HistoryType.DeThreshold1Alarm:
                     return Properties.Resources._1st_DE_threshold_was_exceeded;
-                case HistoryType.P2:
+                case HistoryType.DeThreshold2Alarm:
                     return Properties.Resources._2st_DE_threshold_was_exceeded;
-                case HistoryType.Dexc:
+                case HistoryType.OverloadDe:
                     return Properties.Resources.Overload_DE;
-                case HistoryType.P20:
+                case HistoryType.DerThreshold1Alarm:
                     return Properties.Resources._1st_DER_threshold_was_exceeded;
-                case HistoryType.P21:
+                case HistoryType.DerThreshold2Alarm:
                     return Properties.Resources._2st_DER_threshold_was_exceeded;
-                case HistoryType.Bexc:
+                case HistoryType.OverloadDer:
                     return Properties.Resources.Overload_DER;
-                case HistoryType.DerOverload:
+                case HistoryType.Overload:
                     return Properties.Resources.Overload_DER;
-                case HistoryType.Vibro:
+                case HistoryType.ChangedVibro:
                     return Properties.Resources.Vibro_change;
-                case HistoryType.Z:
+                case HistoryType.ChangedSignaling:
                     return Properties.Resources.Signaling_change;
                 default:
                     return string.Empty;
