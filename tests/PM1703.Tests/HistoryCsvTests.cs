@@ -49,6 +49,7 @@ namespace PM1703.Tests
         [Fact]
         public void ExportsEachRowKindWithDerAndDeInItsUnits()
         {
+            System.Threading.Thread.CurrentThread.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
             var history = ReadHistory();
             var time = history.Select(p => Convert.ToString(p.Time)).ToArray();
 

@@ -36,6 +36,7 @@ namespace PM1703.Tests
                 RedirectStandardOutput = true,
                 RedirectStandardInput = true
             };
+            info.EnvironmentVariables["LC_ALL"] = "C";
             using (var process = Process.Start(info))
             {
                 process.StandardInput.Close();
