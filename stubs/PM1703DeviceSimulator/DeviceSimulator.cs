@@ -37,6 +37,11 @@ namespace PM1703DeviceSimulator
         private static readonly double[] SourceWindowRates = { 0, 4, 60, 40, 0, 0 };
         private const double NeutronRate = 0.4;
 
+        /// <summary>
+        /// начало отсчёта времени прибора
+        /// </summary>
+        private static readonly DateTime Epoch = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Local);
+
         private readonly object _locker = new object();
         private readonly Dictionary<string, string> _parameters = new Dictionary<string, string>();
         private readonly Dictionary<int, ushort> _words = new Dictionary<int, ushort>();
@@ -280,7 +285,7 @@ namespace PM1703DeviceSimulator
             switch (word)
             {
                 case "LongTime":
-                    return word + "=" + (uint)((DateTime.Now + _clockOffset) - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Local)).TotalSeconds;
+                    return word + "=" + DeviceTime();
                 case "Temp":
                     return word + "=" + _temperature;
             }
@@ -306,7 +311,7 @@ namespace PM1703DeviceSimulator
                 case "M_SpN":
                     return SpectrumBlock(word, value, _neutronSpectrum);
                 case "LongTime":
-                    _clockOffset = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Local).AddSeconds(uint.Parse(value)) - DateTime.Now;
+                    _clockOffset = Epoch.AddSeconds(uint.Parse(value)) - DateTime.Now;
                     return word + "=" + value;
             }
 
@@ -373,7 +378,7 @@ namespace PM1703DeviceSimulator
 
         private uint DeviceTime()
         {
-            return (uint)((DateTime.Now + _clockOffset) - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Local)).TotalSeconds;
+            return (uint)((DateTime.Now + _clockOffset) - Epoch).TotalSeconds;
         }
 
         /// <summary>

@@ -136,9 +136,7 @@ namespace PM1703MO1BTWorkerLibrary.InternalManagement
             lock (_portLocker)
             {
                 port = PortOf(serial);
-                _received.Clear();
-                port.DiscardInBuffer();
-                port.Write(send, 0, send.Length);
+                Write(port, send);
             }
 
             ExchangingStream = true;
@@ -193,10 +191,18 @@ namespace PM1703MO1BTWorkerLibrary.InternalManagement
 
         private byte[] Exchange(SerialPort port, byte[] send, int timeout)
         {
+            Write(port, send);
+            return ReadFrame(port, timeout);
+        }
+
+        /// <summary>
+        /// Посылает запрос, отбросив всё, что пришло до него
+        /// </summary>
+        private void Write(SerialPort port, byte[] send)
+        {
             _received.Clear();
             port.DiscardInBuffer();
             port.Write(send, 0, send.Length);
-            return ReadFrame(port, timeout);
         }
 
         /// <summary>

@@ -254,9 +254,7 @@ namespace PM1703MO1BTWorkerLibrary
             Check(cm.SetSearchThresholdNeutronFor09Mode(deviceData.SearchThresholdNeutronFor09Mode));
             Check(cm.SetThersholdOffset(deviceData.ThresholdOffset));
 
-            var handler = SentDeviceData;
-            if (handler != null)
-                handler(this, EventArgs.Empty);
+            OnSentDeviceData();
         }
 
         public void SaveDeviceTypeData(IDeviceData deviceData)
@@ -271,6 +269,11 @@ namespace PM1703MO1BTWorkerLibrary
             Exchange.CurrentDevice.ChangeSerialNumber(deviceData.SerialNumber);
             Check(_commandManager.SetSettingsPermissions(deviceData.SettingsPermissions));
 
+            OnSentDeviceData();
+        }
+
+        private void OnSentDeviceData()
+        {
             var handler = SentDeviceData;
             if (handler != null)
                 handler(this, EventArgs.Empty);
