@@ -57,6 +57,8 @@ namespace PM1703.Tests
                 data.CoefficientNGamma = 6.1;
                 data.Der1Threshold = 0.45;
                 data.Light = false;
+                data.AutoCalibration = false;
+                data.Mode0To9 = true;
                 data.CoefficientDer = 1.25f;
                 data.NeutronChannelBoundaries = new WindowRange(35, 260);
                 data.DeviceWindows[2].Value = 60;
@@ -82,6 +84,9 @@ namespace PM1703.Tests
                 Assert.Equal(6.1, read.CoefficientNGamma);
                 Assert.Equal(0.45, read.Der1Threshold);
                 Assert.False(read.Light);
+                Assert.False(read.AutoCalibration);
+                Assert.True(read.Mode0To9);
+                Assert.True(read.IndicationInSv);
                 Assert.True(read.Sound);
                 Assert.Equal(1.25f, read.CoefficientDer);
                 Assert.Equal(new WindowRange(35, 260), read.NeutronChannelBoundaries);

@@ -230,12 +230,13 @@ namespace PM1703MO1BTWorkerLibrary
         }
 
         /// <summary>
-        /// Записывает настройки (время прибора пишет <see cref="SetDeviceTime"/>, тип прибора - <see cref="SaveDeviceTypeData"/>)
+        /// Записывает настройки с флагами прибора (время прибора пишет <see cref="SetDeviceTime"/>, серийный номер - <see cref="SaveDeviceTypeData"/>)
         /// </summary>
         public void SaveDeviceDataWithoutFinding(IDeviceData deviceData)
         {
             var cm = _commandManager;
             Check(cm.SetTemperatureCorrection(deviceData.TemperatureCorrection));
+            Check(cm.SetSettingsPermissions(deviceData.SettingsPermissions));
             Check(cm.SetDeviceWindows(deviceData.DeviceWindows));
             Check(cm.SetDeviceWindowsTemperatureTables(deviceData.DeviceWindowsForTemperatureTables));
             Check(cm.SetCoefficientNGamma(deviceData.CoefficientNGamma));
