@@ -31,6 +31,7 @@ namespace PM1703MO1BTWorkerLibrary.InternalManagement
         private readonly List<byte> _received = new List<byte>();
         private readonly ILogger _logger = GeneralLogger.Instance;
         private Thread _streamThread;
+        private volatile bool _exchangingStream;
 
         private DeviceExchange()
         {
@@ -49,7 +50,20 @@ namespace PM1703MO1BTWorkerLibrary.InternalManagement
 
         public DeviceInfo CurrentDevice { get; private set; }
 
-        public bool ExchangingStream { get; set; }
+        /// <summary>
+        /// Идёт поток; остановка (false) ждёт, пока поток чтения отдаст последний кадр и закончится
+        /// </summary>
+        public bool ExchangingStream
+        {
+            get { return _exchangingStream; }
+            set
+            {
+                _exchangingStream = value;
+                var thread = _streamThread;
+                if (!value && thread != null && thread != Thread.CurrentThread)
+                    thread.Join();
+            }
+        }
 
         public event EventHandler<DataStreamEventArgs> ReceivedDataStream;
 
@@ -95,9 +109,6 @@ namespace PM1703MO1BTWorkerLibrary.InternalManagement
         public void Close(string serial = null)
         {
             ExchangingStream = false;
-            var thread = _streamThread;
-            if (thread != null && thread != Thread.CurrentThread)
-                thread.Join();
 
             lock (_portLocker)
             {
@@ -123,6 +134,17 @@ namespace PM1703MO1BTWorkerLibrary.InternalManagement
             }
             // проверка кадра: CRC и серийный номер
             new DeviceCmd(serial, recv);
+        }
+
+        public byte[] ReadData(string serial, int timeout = 1000)
+        {
+            byte[] recv;
+            lock (_portLocker)
+            {
+                recv = ReadFrame(PortOf(serial), timeout);
+            }
+            new DeviceCmd(serial, recv);
+            return recv;
         }
 
         /// <summary>

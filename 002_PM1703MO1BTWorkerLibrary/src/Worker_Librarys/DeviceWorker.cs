@@ -547,6 +547,7 @@ namespace PM1703MO1BTWorkerLibrary
         public void StopReceivingInstrumentData()
         {
             var broken = _ansiBroken || !Exchange.ExchangingStream;
+            // поток чтения заканчивается здесь: после него записи в файл никто не добавляет
             Exchange.ExchangingStream = false;
             if (broken)
                 throw new SendingDeviceException("The data stream from the device broke");
@@ -554,6 +555,16 @@ namespace PM1703MO1BTWorkerLibrary
             byte[] answer;
             var command = new BinaryDataConverter().ConvertToBinaryData(ParameterId.SetDNDO);
             Check(_commandManager.DeviceManager.SendData(command, out answer));
+            // записи, которые прибор послал до команды остановки, приходят раньше её ответа
+            try
+            {
+                while (ParseFrame(answer).ContainsKey("LT"))
+                    answer = Exchange.ReadData(Exchange.CurrentDevice.SerialNumber, command.Timeout);
+            }
+            catch (Exception ex)
+            {
+                throw new SendingDeviceException(ex.Message);
+            }
 
             Raise(ReceivedInstrumentData, this, new InstrumentDataEventArgs(MakeInstrumentData()));
         }

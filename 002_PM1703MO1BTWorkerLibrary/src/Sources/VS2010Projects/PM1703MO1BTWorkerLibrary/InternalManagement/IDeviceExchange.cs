@@ -15,6 +15,11 @@ namespace PM1703MO1BTWorkerLibrary.InternalManagement
 
         void ExchangeData(string serial, byte[] send, out byte[] recv, int timeout = 1000);
 
+        /// <summary>
+        /// Читает следующий кадр прибора, ничего не посылая
+        /// </summary>
+        byte[] ReadData(string serial, int timeout = 1000);
+
         event EventHandler<DataStreamEventArgs> ReceivedDataStream;
 
         event EventHandler<DataStreamEventArgs> ReceivedHeader;
