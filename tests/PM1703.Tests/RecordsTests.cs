@@ -266,7 +266,9 @@ namespace PM1703.Tests
             Assert.Equal(777, parabola.A + parabola.B * channel + parabola.C * channel * channel, 6);
 
             ranges[1].Centroid = null;
-            Assert.Throws<CalibrationMathException>(() => CalibrationMath.PolynomialRegression(ranges));
+            Assert.Throws<CentroidNotFoundException>(() => CalibrationMath.PolynomialRegression(ranges));
+            three[1].Centroid = three[2].Centroid = three[0].Centroid;
+            Assert.Throws<CalibrationMathException>(() => CalibrationMath.PolynomialRegression(three));
         }
     }
 }

@@ -44,12 +44,13 @@ namespace PM1703MO1BTWorkerLibrary.Math
         /// <summary>
         /// Полином наименьших квадратов E(ch) через центроиды найденных линий: по двум линиям прямая, по трём и более парабола
         /// </summary>
-        /// <exception cref="CalibrationMathException">найдено меньше двух центроидов</exception>
+        /// <exception cref="CentroidNotFoundException">найдено меньше двух центроидов</exception>
+        /// <exception cref="CalibrationMathException">по центроидам полином не решается</exception>
         public static IPolynomialRegressionInfo PolynomialRegression(IEnumerable<ICalibrationRange> ranges)
         {
             var points = ranges.Where(p => p.Centroid.HasValue).Select(p => new[] { p.Centroid.Value, p.Energy }).ToList();
             if (points.Count < 2)
-                throw new CalibrationMathException(string.Format("Not enough centroids for the calibration: {0} found, 2 needed", points.Count));
+                throw new CentroidNotFoundException(string.Format("Not enough centroids for the calibration: {0} found, 2 needed", points.Count));
 
             var degree = System.Math.Min(2, points.Count - 1);
             // нормальные уравнения (X^T X) k = X^T y
