@@ -86,11 +86,6 @@ namespace System.Management
             _objects = objects;
         }
 
-        public int Count
-        {
-            get { return _objects.Count; }
-        }
-
         public List<ManagementBaseObject>.Enumerator GetEnumerator()
         {
             return _objects.GetEnumerator();
@@ -136,36 +131,27 @@ namespace System.Management
         }
     }
 
-    public class ObjectQuery
+    public class WqlEventQuery
     {
-        public ObjectQuery(string query)
+        public WqlEventQuery(string query)
         {
             QueryString = query;
         }
 
-        public string QueryString { get; private set; }
+        internal string QueryString { get; private set; }
     }
 
-    public class WqlEventQuery : ObjectQuery
-    {
-        public WqlEventQuery(string query) : base(query)
-        {
-        }
-    }
-
+    /// <summary>
+    /// запрос программы один: SELECT * FROM Win32_SerialPort
+    /// </summary>
     public class ManagementObjectSearcher : IDisposable
     {
-        private readonly string _query;
-
         public ManagementObjectSearcher(string queryString)
         {
-            _query = queryString;
         }
 
         public ManagementObjectCollection Get()
         {
-            if (!Regex.IsMatch(_query, @"^\s*SELECT\s+\*\s+FROM\s+" + SerialPortRegistry.ClassName + @"\s*$", RegexOptions.IgnoreCase))
-                throw new ManagementException("Invalid query: " + _query);
             return new ManagementObjectCollection(SerialPortRegistry.Read().Values.ToList());
         }
 
@@ -188,8 +174,9 @@ namespace System.Management
 
     /// <summary>
     /// опрашивает реестр портов раз в WITHIN секунд и сообщает о созданных и удалённых экземплярах
+    /// (запрос программы один: события экземпляров Win32_SerialPort)
     /// </summary>
-    public class ManagementEventWatcher : IDisposable
+    public class ManagementEventWatcher
     {
         private readonly TimeSpan _within;
         private Timer _timer;
@@ -198,11 +185,7 @@ namespace System.Management
 
         public ManagementEventWatcher(WqlEventQuery query)
         {
-            var match = Regex.Match(query.QueryString,
-                @"FROM\s+__InstanceOperationEvent\s+WITHIN\s+(?<within>[\d.]+)\s+WHERE\s+TargetInstance\s+isa\s+'" + SerialPortRegistry.ClassName + "'",
-                RegexOptions.IgnoreCase);
-            if (!match.Success)
-                throw new ManagementException("Invalid query: " + query.QueryString);
+            var match = Regex.Match(query.QueryString, @"WITHIN\s+(?<within>[\d.]+)", RegexOptions.IgnoreCase);
             _within = TimeSpan.FromSeconds(double.Parse(match.Groups["within"].Value, Globalization.CultureInfo.InvariantCulture));
         }
 
@@ -248,11 +231,6 @@ namespace System.Management
         private static ManagementBaseObject Event(string className, ManagementBaseObject target)
         {
             return new ManagementBaseObject(className, new Dictionary<string, object> { { "TargetInstance", target } });
-        }
-
-        public void Dispose()
-        {
-            Stop();
         }
     }
 }
