@@ -130,10 +130,9 @@ namespace PM1703MO1BTWorkerLibrary.InternalManagement
         {
             lock (_portLocker)
             {
-                recv = Exchange(PortOf(serial), send, timeout);
+                Write(PortOf(serial), send);
+                recv = ReadData(serial, timeout);
             }
-            // проверка кадра: CRC и серийный номер
-            new DeviceCmd(serial, recv);
         }
 
         public byte[] ReadData(string serial, int timeout = 1000)
@@ -143,6 +142,7 @@ namespace PM1703MO1BTWorkerLibrary.InternalManagement
             {
                 recv = ReadFrame(PortOf(serial), timeout);
             }
+            // проверка кадра: CRC и серийный номер
             new DeviceCmd(serial, recv);
             return recv;
         }
