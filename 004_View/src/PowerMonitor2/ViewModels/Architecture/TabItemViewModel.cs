@@ -7,7 +7,6 @@ namespace PM1703Software.ViewModels.Architecture
     /// </summary>
     public class TabItemViewModel : GalaSoft.MvvmLight.ViewModelBase, ITabItemViewModel
     {
-        private bool _isEnabled = true;
         private ViewModelBase _value;
 
         public TabItemViewModel(TabItemType type, string title, ViewModelBase value)
@@ -15,17 +14,13 @@ namespace PM1703Software.ViewModels.Architecture
             Type = type;
             Title = title;
             _value = value;
+            IsEnabled = true;
         }
 
-        public bool IsEnabled
-        {
-            get { return _isEnabled; }
-            set
-            {
-                _isEnabled = value;
-                RaisePropertyChanged(() => IsEnabled);
-            }
-        }
+        /// <summary>
+        /// член ITabItemViewModel; вкладку никто не выключает
+        /// </summary>
+        public bool IsEnabled { get; set; }
 
         public string Title { get; private set; }
 
