@@ -39,11 +39,11 @@ namespace PM1703Software.ViewModel
             DeviceWorker = PM1703MO1BTWorkerLibrary.DeviceWorker.Instance;
             DeviceWorker.ReceivedDeviceData += OnReceivedDeviceData;
 
-            var deviceConfig = new DeviceConfig(this);
+            var history = new HistoryViewModel(this);
             Tabs = new ObservableCollection<ITabItemViewModel>
             {
-                new TabItemViewModel(TabItemType.DeviceConfig, Resources.Device_Config, deviceConfig),
-                new TabItemViewModel(TabItemType.History, Resources.History, new HistoryViewModel(this)),
+                new TabItemViewModel(TabItemType.DeviceConfig, Resources.Device_Config, new DeviceConfig(this)),
+                new TabItemViewModel(TabItemType.History, Resources.History, history),
                 new TabItemViewModel(TabItemType.Ansi, Resources.ANSI_Instrument, new AnsiViewModel(this)),
                 new TabItemViewModel(TabItemType.UserSettings, Resources.DeviceType_Settings, new SettingsViewModel(this))
             };
@@ -55,8 +55,9 @@ namespace PM1703Software.ViewModel
             var connected = _connection.GetCurrentConnectedDevices().FirstOrDefault();
             Status.Connection = connected != null ? connected.Name : string.Empty;
 
+            // "Считывать историю при запуске программы": история, а с ней и настройки прибора
             if (Settings.Default.ReadOnStartup)
-                deviceConfig.ReadCommand.Execute(null);
+                history.ReadCommand.Execute(null);
         }
 
         #region Для вкладок
