@@ -90,6 +90,19 @@ namespace PM1703.Tests
             Assert.Throws<ArgumentException>(() => new CsvWorker().SaveToCsv(new[] { new Row() }, Path.GetTempFileName()));
         }
 
+        [Fact]
+        public void EnglishResourcesHoldEveryKeyOfTheRussianOnes()
+        {
+            var manager = PM1703Software.Properties.Resources.ResourceManager;
+            var english = manager.GetResourceSet(new System.Globalization.CultureInfo("en-US"), true, false);
+            var russian = manager.GetResourceSet(System.Globalization.CultureInfo.InvariantCulture, true, false);
+
+            Assert.Equal(russian.Cast<System.Collections.DictionaryEntry>().Select(p => (string)p.Key).OrderBy(p => p),
+                english.Cast<System.Collections.DictionaryEntry>().Select(p => (string)p.Key).OrderBy(p => p));
+            Assert.Equal("Read the history when the program starts", english.GetString("XamlSettingsView_ReadOnStartup"));
+            Assert.Equal("Считывать историю при запуске программы", russian.GetString("XamlSettingsView_ReadOnStartup"));
+        }
+
         private class Row : IHistoryRow
         {
             public DateTime Time { get; set; }
