@@ -555,11 +555,12 @@ namespace PM1703MO1BTWorkerLibrary
             byte[] answer;
             var command = new BinaryDataConverter().ConvertToBinaryData(ParameterId.SetDNDO);
             Check(_commandManager.DeviceManager.SendData(command, out answer));
-            // записи, которые прибор послал до команды остановки, приходят раньше её ответа
+            // записи, которые прибор послал до команды остановки, приходят раньше её ответа: ответ ждём не дольше обычного
+            var waiting = System.Diagnostics.Stopwatch.StartNew();
             try
             {
                 while (ParseFrame(answer).ContainsKey("LT"))
-                    answer = Exchange.ReadData(Exchange.CurrentDevice.SerialNumber, command.Timeout);
+                    answer = Exchange.ReadData(Exchange.CurrentDevice.SerialNumber, System.Math.Max(0, command.Timeout - (int)waiting.ElapsedMilliseconds));
             }
             catch (Exception ex)
             {
