@@ -40,6 +40,10 @@ namespace PM1703.Tests
             var calibration = lib.PolinomCalculation(new[] { peak });
             Assert.Equal(662 / peak.Centroide, calibration.B, 6);
             Assert.Equal(0, calibration.A);
+
+            // узкое окно вдали от нуля при 0.3 кэВ/канал: ширина проверяется у середины окна по энергии
+            var fine = new CalibrationLibrary(CalibrationCreator.Create(DetectorType.CsI, 0, 0.3, 0, 15, 59.5, 55, 662), Spectrum());
+            Assert.InRange(fine.FindPeakInArea(436, 444).Centroide, 439.5, 440.5);
         }
 
         [Fact]

@@ -118,7 +118,7 @@ namespace CalibrationCalculationLibrary
             var loEnergy = Calibration.GetEnergyValue(loChannel);
             var hiEnergy = Calibration.GetEnergyValue(hiChannel);
 
-            var roughCentr = (hiEnergy - loEnergy) / 2;
+            var roughCentr = (hiEnergy + loEnergy) / 2;
             if (roughCentr <= 0) throw new ArgumentException("can't calculate approximate Centroid value");
 
             #region calculate approximate FWHM value
