@@ -134,6 +134,11 @@ namespace PM1703ReplayTools
             var increment = 0;
             _prevSpectrumCollection = null;
             _prevGrossCollection = null;
+            _channelDataCollection = new List<ushort[]>();
+            _numberWithoutAlarms = 0;
+            _wasCheckCondition = false;
+            _alarmCountForDelay = 0;
+            _color = AlarmLightColor.Yellow;
             var alarms = fgMeasurement.Spectrums.Select((t, i) => CheckAlarmForTest(++increment, t, fgMeasurement.GrossCounts[i]))
             .Where(alarm => alarm != null).ToList();
 

@@ -90,6 +90,33 @@ namespace PM1703.Tests
             Assert.True(File.Exists(Path.Combine(_dir, "cs137_source_output.n42")));
         }
 
+        private string[] Alarms(string file)
+        {
+            return InstrumentData.LoadFromFile(file.Replace(".n42", "_output.n42")).AnalysisResults.Alarms
+                .Select(p => p.ID + " " + p.LightColor).ToArray();
+        }
+
+        [Fact]
+        public void EachFileStartsWithoutThePreviousFilesAlarm()
+        {
+            // файл, который начинается с источника; до него - файл, который кончается тревогой
+            var settings = Copy("settings.set");
+            var source = Copy("cs137_source.n42");
+            var data = InstrumentData.LoadFromFile(source);
+            var foreground = data.Measurements.Single(p => p.Class == MeasurementClass.Foreground);
+            foreground.Spectrums = foreground.Spectrums.Skip(12).ToArray();
+            foreground.GrossCounts = foreground.GrossCounts.Skip(12).ToArray();
+            var hot = Path.Combine(_dir, "hot.n42");
+            data.SaveToFile(hot);
+
+            new Algorithm(settings).Procees(hot);
+            var alone = Alarms(hot);
+            var algorithm = new Algorithm(settings);
+            algorithm.Procees(source);
+            algorithm.Procees(hot);
+            Assert.Equal(alone, Alarms(hot));
+        }
+
         [Fact]
         public void ReportsWrongArguments()
         {
