@@ -477,7 +477,7 @@ namespace PM1703Software.ViewModel
             if (HistoryView != null)
                 HistoryView.CurrentChanged -= HistoryViewOnCurrentChanged;
 
-            var historyViewList = HistoryRowCollection.OrderBy(x => x.Time).ToList();
+            var historyViewList = HistoryRowCollection;
             HistoryView = (CollectionView) CollectionViewSource.GetDefaultView(historyViewList);
             HistoryView.CurrentChanged += HistoryViewOnCurrentChanged;
             HistoryView.Filter = MyFilterAction;
