@@ -19,7 +19,7 @@ namespace PM1703MO1BTWorkerLibrary
 
         public int GetHashCode(DeviceWindowCollection obj)
         {
-            return obj.GetHashCode();
+            return obj.Aggregate(0, (hash, p) => hash * 31 + p.GetHashCode());
         }
     }
 }

@@ -117,6 +117,14 @@ namespace PM1703.Tests
                     Assert.True(data.DeviceWindowsForTemperatureTables.SequenceEqual(loaded.DeviceWindowsForTemperatureTables));
                     Assert.Equal(data.NeutronChannelBoundaries, loaded.NeutronChannelBoundaries);
                     Assert.Null(DeviceData.LoadFromFile(typeof(DeviceWorkerTests).Assembly.Location));
+
+                    // копии: из файла (без дат поверки), только тип, полная; равные наборы - одно значение
+                    Assert.Equal(loaded.DeviceWindows, ((IDeviceData)loaded.Clone()).DeviceWindows);
+                    Assert.Equal(data.SerialNumber, ((IDeviceData)data.TypeClone().Clone()).SerialNumber);
+                    var copy = (IDeviceData)data.Clone();
+                    Assert.Single(new[] { data.DeviceWindows, loaded.DeviceWindows }.Distinct(data.DeviceWindows));
+                    Assert.Single(new[] { data.DeviceWindowsForTemperatureTables, loaded.DeviceWindowsForTemperatureTables }.Distinct(data.DeviceWindowsForTemperatureTables));
+                    Assert.Single(new[] { data.VerificationDates, copy.VerificationDates }.Distinct(data.VerificationDates));
                 }
                 finally
                 {
@@ -215,6 +223,16 @@ namespace PM1703.Tests
                 Assert.Throws<SendingDeviceException>(() => _worker.GetTemperature());
                 Assert.Throws<DeviceNotFoundException>(() => _worker.ReceiveDeviceData());
             }
+
+            // младшее слово коэффициента МЭД не читается
+            var flash = Path.GetTempFileName();
+            File.WriteAllLines(flash, File.ReadAllLines(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "flash.txt")).Where(p => !p.StartsWith("@0010")));
+            using (var device = new PM1703DeviceSimulator.DeviceSimulator(flash))
+            {
+                device.Start();
+                Assert.Throws<SendingDeviceException>(() => _worker.ReceiveDeviceData());
+            }
+            File.Delete(flash);
         }
 
         [Fact]

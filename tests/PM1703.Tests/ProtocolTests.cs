@@ -3,6 +3,7 @@ using System.Linq;
 using System.Text;
 using PM1703MO1BTWorkerLibrary;
 using PM1703MO1BTWorkerLibrary.Exceptions;
+using PM1703MO1BTWorkerLibrary.Extensions;
 using PM1703MO1BTWorkerLibrary.InternalManagement;
 using PM1703MO1BTWorkerLibrary.InternalManagement.Converters;
 using Xunit;
@@ -98,6 +99,33 @@ namespace PM1703.Tests
             Assert.Equal(-7, info.Temperature);
             Assert.Equal(TimeSpan.FromSeconds(ushort.MaxValue - 6), info.SpectrumAccumulationTime);
             Assert.Null(_converter.ConvertToDetectorInfo(Answer("info=SYNTAX ERR")));
+        }
+
+        [Fact]
+        public void DumpFlagsFollowTheDeviceFlags()
+        {
+            var dump = new DumpData(DeviceFlag1.ActivityMeasurement, DeviceFlag2.LightPermission);
+            Assert.True(dump.ActivityMeasurement);
+            Assert.True(dump.LightPermission);
+            Assert.True(dump.DigitAfterPoint);
+            dump.DigitAfterPoint = false;
+            Assert.False(dump.DigitAfterPoint);
+            Assert.True(dump.Flags1.HasFlag(DeviceFlag1.DigitAfterPoint));
+            dump.DigitAfterPoint = true;
+            Assert.True(dump.DigitAfterPoint);
+            Assert.False(dump.Flags1.HasFlag(DeviceFlag1.DigitAfterPoint));
+        }
+
+        [Fact]
+        public void ReadsWithoutParametersAreValidAndRangesAreFoundWhole()
+        {
+            var validator = new PM1703MO1BTWorkerLibrary.InternalManagement.Validators.ValidatorParameter();
+            Assert.True(validator.Validate(ParameterId.Tabt, new object[0]));
+            Assert.True(validator.Validate(ParameterId.ClearTabt, new object[0]));
+            Assert.False(validator.Validate(ParameterId.CoefficientDer, new object[] { 1.0 }));
+
+            Assert.Equal(1, new System.Collections.Generic.List<int> { 1, 2, 3, 4 }.FindIndexByRange(new[] { 2, 3 }));
+            Assert.Equal(-1, new System.Collections.Generic.List<int> { 1, 2, 3 }.FindIndexByRange(new[] { 3, 4, 5 }));
         }
     }
 }

@@ -166,6 +166,12 @@ namespace PM1703.Tests
                     Assert.Equal("0 1023", lines[Array.IndexOf(lines, "$DATA:") + 1]);
                     Assert.Equal(spectrum.SpectrData[220].ToString(), lines[Array.IndexOf(lines, "$DATA:") + 2 + 220]);
                     Assert.Equal("469.333 1408", lines[lines.Length - 2]);
+                    Assert.ThrowsAny<IOException>(() => SpectrHelpers.SaveToSpeFile(spectrum, Path.Combine(file, "missing", "x.spe")));
+
+                    var copy = (ISpectr)spectrum.Clone();
+                    Assert.Equal(spectrum.SerialNumber, copy.SerialNumber);
+                    Assert.Equal(spectrum.StartTime, copy.StartTime);
+                    Assert.Equal(spectrum.SpectrData, copy.SpectrData);
 
                     _worker.ReadNeutronSpectrum();
                     Assert.NotSame(spectrum, raised);
@@ -231,6 +237,16 @@ namespace PM1703.Tests
                 Assert.InRange(window.PolynomialRegression.B, 2.98, 3.02);
                 Assert.NotNull(window.Spectrum);
                 Assert.InRange(lastCentroid.Value, 468.5, 470);
+
+                // набор начат у края единственного окна: окно - то, в котором была температура
+                var only = new TemperatureWindowCollection(windows.Where(p => p.MinTemperature == 16));
+                device.Temperature = 20;
+                Assert.Null(temperatureWorker.CheckTemprature(only, ref lastCentroid));
+                device.Temperature = 22;
+                Assert.Null(temperatureWorker.CheckTemprature(only, ref lastCentroid));
+                Thread.Sleep(2000);
+                device.Temperature = 26;
+                Assert.Same(only[0], temperatureWorker.CheckTemprature(only, ref lastCentroid));
             }
         }
 

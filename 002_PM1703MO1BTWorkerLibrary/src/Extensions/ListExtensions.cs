@@ -18,7 +18,7 @@ namespace PM1703MO1BTWorkerLibrary.Extensions
                 var i = indexFirstElement;
 
                 var foundEntireCombination = true;
-                for (var j = 1; j < rangeForFinding.Count(); j++)
+                for (var j = 1; j < rangeForFinding.Count() && foundEntireCombination; j++)
                 {
                     var k = source.IndexOf(rangeForFinding.ElementAt(j), i = i + 1);
                     foundEntireCombination &= (i == k);

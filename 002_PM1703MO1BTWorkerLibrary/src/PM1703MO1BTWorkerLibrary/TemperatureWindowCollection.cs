@@ -71,7 +71,7 @@ namespace PM1703MO1BTWorkerLibrary
         /// <returns></returns>
         public new int GetHashCode(TemperatureWindowCollection obj)
         {
-            return obj.GetHashCode();            
+            return obj.Aggregate(0, (hash, p) => hash * 31 + p.MinTemperature);
         }
 
         #endregion

@@ -34,7 +34,7 @@ namespace PM1703MO1BTWorkerLibrary
         /// <returns></returns>
         public new int GetHashCode(VerificationDateCollection obj)
         {
-            return obj.GetHashCode();           
+            return obj.Aggregate(0, (hash, p) => hash * 31 + p.GetHashCode());
         }
 
         #endregion

@@ -425,8 +425,7 @@ namespace PM1703MO1BTWorkerLibrary.InternalManagement
             byte[] intBytes = BitConverter.GetBytes(data);
             wordLo = BitConverter.ToUInt16(intBytes, 0);
             wordHi = BitConverter.ToUInt16(intBytes, 2);
-            WriteWordByAddress(16, wordLo);
-            var ret = WriteWordByAddress(18, wordHi);
+            var ret = WriteWordByAddress(16, wordLo) && WriteWordByAddress(18, wordHi);
             return ret;
         }
 
@@ -565,8 +564,7 @@ namespace PM1703MO1BTWorkerLibrary.InternalManagement
             ushort valLo, valHi;
             bool result;
 
-            ReadWordByAddress(16, out valLo);
-            result = ReadWordByAddress(18, out valHi);
+            result = ReadWordByAddress(16, out valLo) & ReadWordByAddress(18, out valHi);
             byte[] intBytes = new byte[4];
             Array.Copy(BitConverter.GetBytes(valLo), 0, intBytes, 0, 2);
             Array.Copy(BitConverter.GetBytes(valHi), 0, intBytes, 2, 2);

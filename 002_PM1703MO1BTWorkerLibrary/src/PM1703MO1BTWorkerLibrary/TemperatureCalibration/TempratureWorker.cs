@@ -133,7 +133,8 @@ namespace PM1703MO1BTWorkerLibrary.TemperatureCalibration
                 {
                     _deviceWorker.ClearSpectrum();
                     _startedDateTime = DateTime.Now;
-                    _currentTemperatureInfo = new TemperatureInfo(sourceTemp);
+                    if (temperatureWindowCollection.Any(p => p.EnterInRange(sourceTemp)))
+                        _currentTemperatureInfo = new TemperatureInfo(sourceTemp);
                     return null;
                 }
             }

@@ -32,6 +32,7 @@ namespace PM1703MO1BTWorkerLibrary
 
             _resetDe = flags1.HasFlag(DeviceFlag1.ResetDe);
             _digitAfterPoint = !flags1.HasFlag(DeviceFlag1.DigitAfterPoint);
+            _activityMeasurement = flags1.HasFlag(DeviceFlag1.ActivityMeasurement);
             _indicationInSv = flags1.HasFlag(DeviceFlag1.IndicationInSv);
             _measurementModePermission = flags1.HasFlag(DeviceFlag1.MeasurementModePermission);
             _searchtModePermission = flags1.HasFlag(DeviceFlag1.SearchtModePermission);
@@ -45,6 +46,7 @@ namespace PM1703MO1BTWorkerLibrary
             _vibroPermission = flags2.HasFlag(DeviceFlag2.VibroPermission);
             _searchInMeasurementModePermission = flags2.HasFlag(DeviceFlag2.SearchInMeasurementModePermission);
             _peakByPushButton = flags2.HasFlag(DeviceFlag2.PeakByPushButton);
+            _lightPermission = flags2.HasFlag(DeviceFlag2.LightPermission);
             _offLightWithSound = flags2.HasFlag(DeviceFlag2.OffLightWithSound);
             _peakByBeginCalibration = flags2.HasFlag(DeviceFlag2.PeakByBeginCalibration);
             _indicationInCps = flags2.HasFlag(DeviceFlag2.IndicationInCps);
@@ -252,7 +254,7 @@ namespace PM1703MO1BTWorkerLibrary
             }
             set
             {
-                _digitAfterPoint = !value;
+                _digitAfterPoint = value;
                 SetFlags(!value, DeviceFlag1.DigitAfterPoint);
             }
         }

@@ -75,6 +75,7 @@ namespace PM1703MO1BTWorkerLibrary.Spectr
             }
             catch
             {
+                throw;
             }
         }
 

@@ -135,7 +135,12 @@ namespace PM1703MO1BTWorkerLibrary.Spectr
 
         public object Clone()
         {
-            return new SpectrSpe(SpectrData.Select(p => p), Temperature);
+            return new SpectrSpe(SpectrData.Select(p => p), Temperature)
+            {
+                SpectrDeviceType = SpectrDeviceType, StartTime = StartTime, SerialNumber = SerialNumber,
+                ENER1 = ENER1, ENER2 = ENER2, FWHM1 = FWHM1, FWHM2 = FWHM2,
+                CfA = CfA, CfB = CfB, CfC = CfC, RealTime = RealTime
+            };
         }
 
         #endregion

@@ -17,6 +17,8 @@ namespace PM1703MO1BTWorkerLibrary.InternalManagement.Validators
                 case ParameterId.StartReadHistory:
                 case ParameterId.ContinueReadHistory:
                 case ParameterId.ResetDose:
+                case ParameterId.Tabt:
+                case ParameterId.ClearTabt:
                 case ParameterId.Time:
                 case ParameterId.Temperature:
                 case ParameterId.TemperatureCorrection:
@@ -26,6 +28,7 @@ namespace PM1703MO1BTWorkerLibrary.InternalManagement.Validators
                 case ParameterId.SettingsPermissions:
                 case ParameterId.CoefficientNGamma:
                 case ParameterId.CoefficientNNeutron:
+                case ParameterId.CoefficientDer:
                 case ParameterId.AlarmSettings:
                 case ParameterId.HistoryInterval:
                 case ParameterId.Der1Threshold:
