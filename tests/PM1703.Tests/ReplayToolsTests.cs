@@ -10,7 +10,7 @@ namespace PM1703.Tests
 {
     public class ReplayToolsTests : IDisposable
     {
-        private static readonly string Example = Path.Combine(Root.Path, "003_ANSI", "example");
+        private static readonly string Example = Path.Combine(Root.Path, "PM1703ReplayTools", "example");
         private readonly string _dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "replay-" + Guid.NewGuid())).FullName;
 
         public void Dispose()
