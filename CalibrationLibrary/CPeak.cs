@@ -212,7 +212,7 @@ namespace CalibrationCalculationLibrary
                 var result = 0.0d;
                 for (var i = beginPos; i <= endPos; i++)
                 {
-                    var x = 2.7726 * (((double)i - (double)channel) * ((double)i - (double)channel)) / Math.Pow((dChannelForFWHM * FWHM_MAGIC_COEFF), 2);
+                    var x = 2.7726 * ((i - channel) * (i - channel)) / Math.Pow((dChannelForFWHM * FWHM_MAGIC_COEFF), 2);
                     var gaussX = (1 - 2 * x) * Math.Exp(-x);
                     result += gaussX * Spectrum[i];
                 }
@@ -373,7 +373,7 @@ namespace CalibrationCalculationLibrary
 
             var addPos = (startPos - stopPos) / 4;
             if (addPos < MIN_FWHM_VALUE)
-                addPos = (int)MIN_FWHM_VALUE;
+                addPos = MIN_FWHM_VALUE;
 
             for (var i = startPos; i >= stopPos; i--)
             {
@@ -391,7 +391,7 @@ namespace CalibrationCalculationLibrary
             if (nResult < stopPos)
                 throw new Exception("max positon was not found");
 
-            return nResult = nResult - 1;
+            return nResult - 1;
         }
 
         private int FindMinLeftPosition(double[] data, int startPos)
@@ -415,7 +415,7 @@ namespace CalibrationCalculationLibrary
             if (nResult < 0)
                 throw new Exception("max positon was not found");
 
-            return nResult = nResult - 1;
+            return nResult - 1;
         }
 
         private int FindMinRightPosition(double[] data, int startPos, int stopPos)
@@ -430,7 +430,7 @@ namespace CalibrationCalculationLibrary
 
             var addPos = (stopPos - startPos) / 4;
             if (addPos < MIN_FWHM_VALUE)
-                addPos = (int)MIN_FWHM_VALUE;
+                addPos = MIN_FWHM_VALUE;
 
             for (var i = startPos; i < stopPos; i++)
             {
@@ -448,7 +448,7 @@ namespace CalibrationCalculationLibrary
             if (nResult < startPos)
                 throw new Exception("max positon was not found");
 
-            return nResult = nResult + 1;
+            return nResult + 1;
         }
 
         private int FindMinRightPosition(double[] data, int startPos)
@@ -472,7 +472,7 @@ namespace CalibrationCalculationLibrary
             if (nResult < startPos)
                 return -1;
 
-            return nResult = nResult + 1;
+            return nResult + 1;
         }
 
         private PeakInfo GetBkgCoeff(PeakInfo peakInfo)
@@ -492,11 +492,11 @@ namespace CalibrationCalculationLibrary
                 throw new Exception();
             }
 
-            var nTmp1 = (peakInfo.LoChannel > 0)
+            var loBkg = (peakInfo.LoChannel > 0)
                             ? (Spectrum[peakInfo.LoChannel] + Spectrum[peakInfo.LoChannel - 1] + Spectrum[peakInfo.LoChannel + 1]) / 3.0
                             : (Spectrum[peakInfo.LoChannel] + Spectrum[peakInfo.LoChannel + 1]) / 2.0;
 
-            var nTmp2 = (peakInfo.HiChannel < Spectrum.Length - 2)
+            var hiBkg = (peakInfo.HiChannel < Spectrum.Length - 2)
                             ? (Spectrum[peakInfo.HiChannel] + Spectrum[peakInfo.HiChannel - 1] + Spectrum[peakInfo.HiChannel + 1]) / 3.0
                             : (Spectrum[peakInfo.HiChannel] + Spectrum[peakInfo.HiChannel - 1]) / 2.0;
 
@@ -507,9 +507,9 @@ namespace CalibrationCalculationLibrary
                 Fwhm = peakInfo.Fwhm,
                 HiChannel = peakInfo.HiChannel,
                 LoChannel = peakInfo.LoChannel,
-                LinB = (double)(nTmp2 - nTmp1) / (double)(peakInfo.HiChannel - peakInfo.LoChannel)
+                LinB = (hiBkg - loBkg) / (peakInfo.HiChannel - peakInfo.LoChannel)
             };
-            newPeakInfo.LinA = nTmp1 - newPeakInfo.LinB * peakInfo.LoChannel;
+            newPeakInfo.LinA = loBkg - newPeakInfo.LinB * peakInfo.LoChannel;
 
             return GetAmplitudeAndFWHM(newPeakInfo);
         }
@@ -569,7 +569,7 @@ namespace CalibrationCalculationLibrary
                     {
                         var dTemp = (i - peakInfo.Centroide) * (i - peakInfo.Centroide);
                         var appFunc = peakInfo.LinA + peakInfo.LinB * i + (peakInfo.Amplitude * Math.Exp((dTemp / denominator)));
-                        result = result + (appFunc - (double)Spectrum[i]) * (appFunc - (double)Spectrum[i]);
+                        result = result + (appFunc - Spectrum[i]) * (appFunc - Spectrum[i]);
                     }
                 }
                 else
@@ -638,13 +638,13 @@ namespace CalibrationCalculationLibrary
                     switch (mode)
                     {
                         case 0:
-                            newPeakInfo.Amplitude = naccurStep + (double)l / (double)naccur;
+                            newPeakInfo.Amplitude = naccurStep + (double)l / naccur;
                             break;
                         case 1:
-                            newPeakInfo.Centroide = naccurStep + (double)l / (double)naccur;
+                            newPeakInfo.Centroide = naccurStep + (double)l / naccur;
                             break;
                         case 2:
-                            newPeakInfo.Fwhm = naccurStep + (double)l / (double)naccur;
+                            newPeakInfo.Fwhm = naccurStep + (double)l / naccur;
                             break;
                     }
 
@@ -660,15 +660,15 @@ namespace CalibrationCalculationLibrary
                 switch (mode)
                 {
                     case 0:
-                        newPeakInfo.Amplitude = naccurStep + (double)minPeak.Key / (double)naccur;
+                        newPeakInfo.Amplitude = naccurStep + (double)minPeak.Key / naccur;
                         naccurStep = newPeakInfo.Amplitude;
                         break;
                     case 1:
-                        newPeakInfo.Centroide = naccurStep + (double)minPeak.Key / (double)naccur;
+                        newPeakInfo.Centroide = naccurStep + (double)minPeak.Key / naccur;
                         naccurStep = newPeakInfo.Centroide;
                         break;
                     case 2:
-                        newPeakInfo.Fwhm = naccurStep + (double)minPeak.Key / (double)naccur;
+                        newPeakInfo.Fwhm = naccurStep + (double)minPeak.Key / naccur;
                         naccurStep = newPeakInfo.Fwhm;
                         break;
                 }
@@ -697,9 +697,9 @@ namespace CalibrationCalculationLibrary
             for (var i = 0; i < 50; i++)
             {
 
-                var dTmp1 = newPeakInfo.Amplitude;
-                var dTmp2 = newPeakInfo.Centroide;
-                var dTmp3 = newPeakInfo.Fwhm;
+                var previousAmplitude = newPeakInfo.Amplitude;
+                var previousCentroide = newPeakInfo.Centroide;
+                var previousFwhm = newPeakInfo.Fwhm;
 
                 newPeakInfo.Amplitude = (int)(newPeakInfo.Amplitude + 0.5);
                 newPeakInfo.Centroide = (int)(newPeakInfo.Centroide + 0.5);
@@ -709,9 +709,9 @@ namespace CalibrationCalculationLibrary
                 newPeakInfo = ArrangeItemByMinimumSqare(newPeakInfo, 100, 1);
                 newPeakInfo = ArrangeItemByMinimumSqare(newPeakInfo, 100, 2);
 
-                if ((int)(newPeakInfo.Amplitude * 100) == (int)(dTmp1 * 100)
-                       && (int)(newPeakInfo.Centroide * 100) == (int)(dTmp2 * 100)
-                       && (int)(newPeakInfo.Fwhm * 100) == (int)(dTmp3 * 100))
+                if ((int)(newPeakInfo.Amplitude * 100) == (int)(previousAmplitude * 100)
+                       && (int)(newPeakInfo.Centroide * 100) == (int)(previousCentroide * 100)
+                       && (int)(newPeakInfo.Fwhm * 100) == (int)(previousFwhm * 100))
                 {
                     break;
                 }
@@ -733,7 +733,7 @@ namespace CalibrationCalculationLibrary
                 LoChannel = peakInfo.LoChannel
             };
 
-            #region YX                
+            #region LoChannel                
             var minDifference = new KeyValuePair<int, double>(newPeakInfo.LoChannel, GetSpectrumGaussSquareArea(newPeakInfo));
 
             var chStart = newPeakInfo.LoChannel - 5;
@@ -755,7 +755,7 @@ namespace CalibrationCalculationLibrary
 
             #endregion
 
-            #region YmaX                
+            #region HiChannel                
             minDifference = new KeyValuePair<int, double>(newPeakInfo.HiChannel, GetSpectrumGaussSquareArea(newPeakInfo));
             chStart = newPeakInfo.HiChannel - 5;
             for (var i = chStart; i <= chStart + 5; i++)

@@ -44,18 +44,18 @@ namespace CalibrationCalculationLibrary
 
             ICalibration newCalibration;
 
-            switch (pi.Count())
+            switch (pi.Length)
             {
                 case 3:
-                    var jNew_3 = ((pi[1].Energy - pi[0].Energy - (pi[2].Energy - pi[0].Energy) * (pi[1].Centroide - pi[0].Centroide) / (pi[2].Centroide - pi[0].Centroide))
+                    var cNew_3 = ((pi[1].Energy - pi[0].Energy - (pi[2].Energy - pi[0].Energy) * (pi[1].Centroide - pi[0].Centroide) / (pi[2].Centroide - pi[0].Centroide))
                                / (Math.Pow(pi[1].Centroide, 2) - Math.Pow(pi[0].Centroide, 2) - (pi[2].Centroide + pi[0].Centroide) * (pi[1].Centroide - pi[0].Centroide)));
-                    var bNew_3 = (pi[2].Energy - pi[0].Energy - jNew_3 * (Math.Pow(pi[2].Centroide, 2) - Math.Pow(pi[0].Centroide, 2))) / (pi[2].Centroide - pi[0].Centroide);
-                    var aNew_3 = pi[0].Energy - bNew_3 * pi[0].Centroide - jNew_3 * Math.Pow(pi[0].Centroide, 2);
+                    var bNew_3 = (pi[2].Energy - pi[0].Energy - cNew_3 * (Math.Pow(pi[2].Centroide, 2) - Math.Pow(pi[0].Centroide, 2))) / (pi[2].Centroide - pi[0].Centroide);
+                    var aNew_3 = pi[0].Energy - bNew_3 * pi[0].Centroide - cNew_3 * Math.Pow(pi[0].Centroide, 2);
 
-                    var fwhm1 = (bNew_3 * pi[0].Fwhm + 2 * jNew_3 * pi[0].Fwhm * pi[0].Centroide);
-                    var fwhm2 = (bNew_3 * pi[2].Fwhm + 2 * jNew_3 * pi[2].Fwhm * pi[2].Centroide);
+                    var fwhm1 = (bNew_3 * pi[0].Fwhm + 2 * cNew_3 * pi[0].Fwhm * pi[0].Centroide);
+                    var fwhm2 = (bNew_3 * pi[2].Fwhm + 2 * cNew_3 * pi[2].Fwhm * pi[2].Centroide);
                     newCalibration
-                        = Calibration.New(aNew_3, bNew_3, jNew_3, fwhm1, pi[0].Energy, fwhm2, pi[2].Energy);
+                        = Calibration.New(aNew_3, bNew_3, cNew_3, fwhm1, pi[0].Energy, fwhm2, pi[2].Energy);
                     break;
 
                 case 2:
@@ -64,32 +64,32 @@ namespace CalibrationCalculationLibrary
                     var aNew_2 = pi[0].Energy - bNew_2 * pi[0].Centroide;
 
                     // коэффициент квадратичности для двухточечной калибровки равен 0
-                    var jNew_2 = (double)0;
+                    var cNew_2 = 0d;
 
                     var fwhm_2_1 = bNew_2 * pi[0].Fwhm;
                     var fwhm_2_2 = bNew_2 * pi[1].Fwhm;
 
                     newCalibration
-                        = Calibration.New(aNew_2, bNew_2, jNew_2, fwhm_2_1, pi[0].Energy, fwhm_2_2, pi[1].Energy);
+                        = Calibration.New(aNew_2, bNew_2, cNew_2, fwhm_2_1, pi[0].Energy, fwhm_2_2, pi[1].Energy);
                     break;
 
                 case 1:
                     var aNew_1 = Calibration.A;
-                    var jNew_1 = Calibration.C;
+                    var cNew_1 = Calibration.C;
 
-                    var bNew_1 = (pi[0].Energy - aNew_1 - jNew_1 * Math.Pow(pi[0].Centroide, 2)) / pi[0].Centroide;
+                    var bNew_1 = (pi[0].Energy - aNew_1 - cNew_1 * Math.Pow(pi[0].Centroide, 2)) / pi[0].Centroide;
                     var fwhm_1 = bNew_1 * pi[0].Fwhm;
                     if (Math.Abs(pi[0].Energy - Calibration.Energy2) < Math.Abs(pi[0].Energy - Calibration.Energy1))
                     {
                         var fwhm_2 = fwhm_1;
-                        var fwhm_1_ = fwhm_1 / Calibration.GetFwhmValue(pi[0].Energy) * Calibration.Fwhm1;
+                        var scaledFwhm1 = fwhm_1 / Calibration.GetFwhmValue(pi[0].Energy) * Calibration.Fwhm1;
                         newCalibration
-                             = Calibration.New(aNew_1, bNew_1, jNew_1, fwhm_1_, Calibration.Energy1, fwhm_2, pi[0].Energy);
+                             = Calibration.New(aNew_1, bNew_1, cNew_1, scaledFwhm1, Calibration.Energy1, fwhm_2, pi[0].Energy);
                     }
                     else
                     {
                         newCalibration
-                            = Calibration.New(aNew_1, bNew_1, jNew_1, fwhm_1, pi[0].Energy, fwhm_1 / Calibration.GetFwhmValue(pi[0].Energy) * Calibration.Fwhm2, Calibration.Energy2);
+                            = Calibration.New(aNew_1, bNew_1, cNew_1, fwhm_1, pi[0].Energy, fwhm_1 / Calibration.GetFwhmValue(pi[0].Energy) * Calibration.Fwhm2, Calibration.Energy2);
                     }
                     break;
                 default:

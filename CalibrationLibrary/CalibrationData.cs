@@ -34,18 +34,18 @@ namespace CalibrationCalculationLibrary
         {
             if (Energy1 > Energy2)
             {
-                var iTmp = Energy1;
-                var jTmp = Energy2;
-                var kTmp = Fwhm1;
-                var lTmp = Fwhm2;
+                var energy1 = Energy1;
+                var energy2 = Energy2;
+                var fwhm1 = Fwhm1;
+                var fwhm2 = Fwhm2;
 
-                Swap(ref iTmp, ref jTmp);
-                Swap(ref kTmp, ref lTmp);
+                Swap(ref energy1, ref energy2);
+                Swap(ref fwhm1, ref fwhm2);
 
-                Energy1 = iTmp;
-                Energy2 = jTmp;
-                Fwhm1 = kTmp;
-                Fwhm2 = lTmp;
+                Energy1 = energy1;
+                Energy2 = energy2;
+                Fwhm1 = fwhm1;
+                Fwhm2 = fwhm2;
             }
 
             if (Energy1 == Energy2)
@@ -77,9 +77,9 @@ namespace CalibrationCalculationLibrary
 
         public virtual ICalibration New(double a, double b, double c, double fwhm1, double energy1, double fwhm2, double energy2)
         {
-            var ciTmp = new CalibrationData(a, b, c, fwhm1, energy1, fwhm2, energy2);
-            ciTmp.MakeFwhmPolinom();
-            return ciTmp;
+            var calibration = new CalibrationData(a, b, c, fwhm1, energy1, fwhm2, energy2);
+            calibration.MakeFwhmPolinom();
+            return calibration;
         }
 
         private static void Swap<T>(ref T x, ref T y)

@@ -4,7 +4,7 @@ namespace CalibrationCalculationLibrary
 {
     internal class CalibrationDataNaI : CalibrationData
     {
-        #region pipe protected
+        #region constants
         private const double MEDIUM_VALUE = 511;
         private const double MAGIC_COEFF = 57;
         #endregion
@@ -29,7 +29,7 @@ namespace CalibrationCalculationLibrary
             else if (Energy1 >= MEDIUM_VALUE && Energy2 >= MEDIUM_VALUE)
             {
                 FwhmA
-                    = Fwhm2 / 568 / Math.Pow((Energy2 / MEDIUM_VALUE), 0.55);
+                    = Fwhm2 / (MEDIUM_VALUE + MAGIC_COEFF) / Math.Pow((Energy2 / MEDIUM_VALUE), 0.55);
 
                 FwhmB
                     = MAGIC_COEFF * FwhmA;
@@ -59,9 +59,9 @@ namespace CalibrationCalculationLibrary
 
         public override ICalibration New(double a, double b, double c, double fwhm1, double energy1, double fwhm2, double energy2)
         {
-            var ciTmp = new CalibrationDataNaI(a, b, c, fwhm1, energy1, fwhm2, energy2);
-            ciTmp.MakeFwhmPolinom();
-            return ciTmp;
+            var calibration = new CalibrationDataNaI(a, b, c, fwhm1, energy1, fwhm2, energy2);
+            calibration.MakeFwhmPolinom();
+            return calibration;
         }
         #endregion
     }
