@@ -92,15 +92,15 @@ namespace PM1703ReplayTools
 
         private void ShowSeparateHyphens()
 		{
-			var strBuiler = new StringBuilder();
+			var strBuilder = new StringBuilder();
 			var between = 2;
 			foreach (var item in _columnLengths)
 			{
 				var strItem = string.Empty.PadLeft(item - between, '-');
 				var str = strItem.PadRight(strItem.Length + between, ' ');
-				strBuiler.Append(str);
+				strBuilder.Append(str);
 			}
-			Console.WriteLine(strBuiler.ToString());
+			Console.WriteLine(strBuilder.ToString());
 		}
 
 		private void ShowSeparatedLine(params string[] strArr)
@@ -190,33 +190,32 @@ namespace PM1703ReplayTools
             _backgroundChannelData = spectrum.ChannelDataValue;
             var arraySeconds = spectrum.ChannelDataValue.Select(channel => channel / (bgMeasurement.RealTimeDurationValue.TotalSeconds * 100 / 25)).ToList();
             var neutronSeconds = Convert.ToUInt16(grossCounts.CountData) / (bgMeasurement.RealTimeDurationValue.TotalSeconds * 100 / 25);
-            const int T_TC = 16;
             SigmaGamma = _settings.CoefficientNGamma * 10;
             SigmaNeutron = _settings.CoefficientNNeutron * 10;
 
-            W_Am = Convert.ToInt32((arraySeconds[0] + arraySeconds[1]) * 16.0000000000 + SigmaGamma * Math.Sqrt((arraySeconds[0] + arraySeconds[1]) * 16.0000000000) / 9.0);
+            W_Am = Convert.ToInt32((arraySeconds[0] + arraySeconds[1]) * T_TC + SigmaGamma * Math.Sqrt((arraySeconds[0] + arraySeconds[1]) * T_TC) / 9.0);
 
-            W_Co_57 = Convert.ToInt32(arraySeconds[1] * 16.0000000000 + SigmaGamma * Math.Sqrt(arraySeconds[1] * 16.0000000000) / 9.5);
+            W_Co_57 = Convert.ToInt32(arraySeconds[1] * T_TC + SigmaGamma * Math.Sqrt(arraySeconds[1] * T_TC) / 9.5);
 
-            W_Ba8s = Convert.ToInt32((arraySeconds[1] + arraySeconds[2]) * 32.0000000000 + SigmaGamma * Math.Sqrt((arraySeconds[1] + arraySeconds[2]) * 32.0000000000) / 10.0);
+            W_Ba8s = Convert.ToInt32((arraySeconds[1] + arraySeconds[2]) * T_TC8s + SigmaGamma * Math.Sqrt((arraySeconds[1] + arraySeconds[2]) * T_TC8s) / 10.0);
 
-            W_Ba8x = Convert.ToInt32((arraySeconds[1] + arraySeconds[2]) * 32.0000000000 + SigmaGamma * Math.Sqrt((arraySeconds[1] + arraySeconds[2]) * 32.0000000000) / 12.7);
+            W_Ba8x = Convert.ToInt32((arraySeconds[1] + arraySeconds[2]) * T_TC8s + SigmaGamma * Math.Sqrt((arraySeconds[1] + arraySeconds[2]) * T_TC8s) / 12.7);
 
-            W_Ba = Convert.ToInt32((arraySeconds[1] + arraySeconds[2]) * 16.0000000000 + SigmaGamma * Math.Sqrt((arraySeconds[1] + arraySeconds[2]) * 16.0000000000) / 10.0);
+            W_Ba = Convert.ToInt32((arraySeconds[1] + arraySeconds[2]) * T_TC + SigmaGamma * Math.Sqrt((arraySeconds[1] + arraySeconds[2]) * T_TC) / 10.0);
 
-            W_Bax = Convert.ToInt32((arraySeconds[1] + arraySeconds[2]) * 16.0000000000 + SigmaGamma * Math.Sqrt((arraySeconds[1] + arraySeconds[2]) * 16.0000000000) / 12.0);
+            W_Bax = Convert.ToInt32((arraySeconds[1] + arraySeconds[2]) * T_TC + SigmaGamma * Math.Sqrt((arraySeconds[1] + arraySeconds[2]) * T_TC) / 12.0);
 
-            W_Cs = Convert.ToInt32((arraySeconds[2] + arraySeconds[3]) * 16.0000000000 + SigmaGamma * Math.Sqrt((arraySeconds[2] + arraySeconds[3]) * 16.0000000000) / 10.0);
+            W_Cs = Convert.ToInt32((arraySeconds[2] + arraySeconds[3]) * T_TC + SigmaGamma * Math.Sqrt((arraySeconds[2] + arraySeconds[3]) * T_TC) / 10.0);
 
-            W_Co_60 = Convert.ToInt32((arraySeconds[4] + arraySeconds[5] + 0.07) * 16.0000000000 + SigmaGamma * Math.Sqrt((arraySeconds[4] + arraySeconds[5] + 0.07) * 16.0000000000) / 10.0);
+            W_Co_60 = Convert.ToInt32((arraySeconds[4] + arraySeconds[5] + 0.07) * T_TC + SigmaGamma * Math.Sqrt((arraySeconds[4] + arraySeconds[5] + 0.07) * T_TC) / 10.0);
 
-            W_Cs_2 = Convert.ToInt32((arraySeconds[2] + arraySeconds[3]) * 8.0000000000 + SigmaGamma * Math.Sqrt((arraySeconds[2] + arraySeconds[3]) * 8.0000000000) / 10.0 + 1);
+            W_Cs_2 = Convert.ToInt32((arraySeconds[2] + arraySeconds[3]) * T_TC_Ansi + SigmaGamma * Math.Sqrt((arraySeconds[2] + arraySeconds[3]) * T_TC_Ansi) / 10.0 + 1);
 
-            W_Co_60_2 = Convert.ToInt32((arraySeconds[4] + arraySeconds[5] + 0.07) * 8.0000000000 + SigmaGamma * Math.Sqrt((arraySeconds[4] + arraySeconds[5] + 0.07) * 8.0000000000) / 10.0 + 1);
+            W_Co_60_2 = Convert.ToInt32((arraySeconds[4] + arraySeconds[5] + 0.07) * T_TC_Ansi + SigmaGamma * Math.Sqrt((arraySeconds[4] + arraySeconds[5] + 0.07) * T_TC_Ansi) / 10.0 + 1);
 
-            W_Cs_2l = Convert.ToInt32((arraySeconds[2] + arraySeconds[3]) * 8.0000000000 + 4.0 * Math.Sqrt((arraySeconds[2] + arraySeconds[3]) * 8.0000000000));
+            W_Cs_2l = Convert.ToInt32((arraySeconds[2] + arraySeconds[3]) * T_TC_Ansi + 4.0 * Math.Sqrt((arraySeconds[2] + arraySeconds[3]) * T_TC_Ansi));
 
-            W_Co_60_2l = Convert.ToInt32((arraySeconds[4] + arraySeconds[5] + 0.07) * 8.0000000000 + 4.0 * Math.Sqrt((arraySeconds[4] + arraySeconds[5] + .07) * 8.0000000000));
+            W_Co_60_2l = Convert.ToInt32((arraySeconds[4] + arraySeconds[5] + 0.07) * T_TC_Ansi + 4.0 * Math.Sqrt((arraySeconds[4] + arraySeconds[5] + .07) * T_TC_Ansi));
 
             Porog_N = Convert.ToInt32(neutronSeconds * T_TC + SigmaNeutron * Math.Sqrt((neutronSeconds + .01) * T_TC) / 10.0) + 1;
         }
@@ -257,7 +256,7 @@ namespace PM1703ReplayTools
             Console.WriteLine($"{Messages.Alarm}:\t{_nAlarmedFiles}");
         }
 
-        public void Procees(string inputFileName)
+        public void Process(string inputFileName)
         {
             try
             {
@@ -291,24 +290,23 @@ namespace PM1703ReplayTools
 
             const int delay = 2;
             int skipCount = Convert.ToInt32(TimeSpan.FromSeconds(delay).TotalMilliseconds / 250.0) + 1;
-            int skipCountForGross = Convert.ToInt32(TimeSpan.FromSeconds(delay).TotalMilliseconds / 250.0) + 1;
             Spectrum previousSpectrum = null;
             GrossCounts previousGross = null;
             _prevSpectrumCollection.Add(spec);
             _prevGrossCollection.Add(gross);
-            if (_prevSpectrumCollection.Count >= skipCount && _prevGrossCollection.Count >= skipCountForGross)
+            if (_prevSpectrumCollection.Count >= skipCount && _prevGrossCollection.Count >= skipCount)
             {
                 previousSpectrum = _prevSpectrumCollection[_prevSpectrumCollection.Count - skipCount];
-                previousGross = _prevGrossCollection[_prevGrossCollection.Count - skipCountForGross];
+                previousGross = _prevGrossCollection[_prevGrossCollection.Count - skipCount];
             }
             else 
                 return null;
-            var channelData_2 = spec.ChannelDataValue;
+            var channelData = spec.ChannelDataValue;
             var sum = previousSpectrum.ChannelDataValue
-                .Select((p, i) => Convert.ToUInt16(p + channelData_2[i]))
+                .Select((p, i) => Convert.ToUInt16(p + channelData[i]))
                 .ToArray();
-            var grossСount = Convert.ToUInt16(gross.CountData);
-            var neutronSum = Convert.ToUInt16(grossСount + Convert.ToUInt16(previousGross.CountData));
+            var grossCount = Convert.ToUInt16(gross.CountData);
+            var neutronSum = Convert.ToUInt16(grossCount + Convert.ToUInt16(previousGross.CountData));
             if (Porog_N <= neutronSum)
             {
                 alarm = new Alarm()
@@ -321,17 +319,17 @@ namespace PM1703ReplayTools
                 };
                 return alarm;
             }
-            var condition_Co60_2 = W_Co_60 < sum[4] + sum[5];
-            var condition_Cs_2 = W_Cs < sum[2] + sum[3];
+            var condition_Co60 = W_Co_60 < sum[4] + sum[5];
+            var condition_Cs = W_Cs < sum[2] + sum[3];
             var condition_Ba = W_Ba < sum[1] + sum[2];
             var condition_Am = W_Am < sum[0] + sum[1];
             var condition_Co57 = W_Co_57 < sum[1];
-            var condition_Co_60_2 =
-                (_numberWithoutAlarms >= 60 * 4 ? W_Co_60_2 : W_Co_60_2l) < channelData_2[4] + channelData_2[5];
-            var condition_Cs_2_1 = (_numberWithoutAlarms >= 60 * 4 ? W_Cs_2 : W_Cs_2l) < channelData_2[2] + channelData_2[3];
-            var isAlarm = condition_Co60_2 || condition_Cs_2 || condition_Ba || condition_Am || condition_Co57 ||
-                          condition_Co_60_2 || condition_Cs_2_1;
-            _channelDataCollection.Add(channelData_2);
+            var condition_Co60_2 =
+                (_numberWithoutAlarms >= 60 * 4 ? W_Co_60_2 : W_Co_60_2l) < channelData[4] + channelData[5];
+            var condition_Cs_2 = (_numberWithoutAlarms >= 60 * 4 ? W_Cs_2 : W_Cs_2l) < channelData[2] + channelData[3];
+            var isAlarm = condition_Co60 || condition_Cs || condition_Ba || condition_Am || condition_Co57 ||
+                          condition_Co60_2 || condition_Cs_2;
+            _channelDataCollection.Add(channelData);
             _alarmCountForDelay++;
             if (isAlarm)
             {
@@ -355,10 +353,10 @@ namespace PM1703ReplayTools
                         }
                         var soot32 = arSum[2] != 0 ? (double)arSum[1] / arSum[2] : 0d;
                         var soot54 = arSum[4] != 0 ? (double)arSum[5] / arSum[4] : 0d;
-                        var rap54 = (double)(arSum[4] + arSum[5]) / arSum.Sum(p => p);
-                        var t345 = (double)(arSum[3] + arSum[4] + arSum[5]) / arSum.Sum(p => p);
+                        var rap54 = (double)(arSum[4] + arSum[5]) / arSum.Sum();
+                        var t345 = (double)(arSum[3] + arSum[4] + arSum[5]) / arSum.Sum();
                         var soot33 = arSum[2] != 0 ? (double)arSum[3] / arSum[2] : 0d;
-                        var dtotal = arSum.Sum(p => p) / 4d;
+                        var dtotal = arSum.Sum() / 4d;
                         var arc = new double[6];
                         for (int c = 0; c < arc.Length; c++)
                         {
@@ -371,7 +369,7 @@ namespace PM1703ReplayTools
                             {
                                 _color = AlarmLightColor.Red;
                             }
-                            else if (condition_Co60_2)
+                            else if (condition_Co60)
                             {
                                 if (soot32 < 1.03)
                                 {
@@ -400,7 +398,7 @@ namespace PM1703ReplayTools
                                     _color = AlarmLightColor.Red;
                                 }
                             }
-                            else if (condition_Cs_2)
+                            else if (condition_Cs)
                             {
                                 if (soot32 < 1.03)
                                 {

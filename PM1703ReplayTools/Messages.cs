@@ -5,7 +5,7 @@ namespace PM1703ReplayTools
     public class Messages
     {
         public static string DirectoryNotExists = "ERROR!\r\nSpecified directory to input and settings files  \"{0}\" does not exist! \r\nCheck the dirrectory name and try again.";
-        public static string NotEnoughtParams = "ERROR!\r\nDirrectory for input and settings files (or input and settings files names) must be specified!";
+        public static string NotEnoughParams = "ERROR!\r\nDirrectory for input and settings files (or input and settings files names) must be specified!";
         public static string FileFormatError = "ERROR!\r\nFile {0} has incorrect format or corrupted!";
         public static string FileSaveError = "ERROR!\r\nCan'not save the settings file {0}!";
         public static string DeviceSettings = "\r\nThe instrument settings";

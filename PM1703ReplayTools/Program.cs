@@ -32,7 +32,7 @@ namespace PM1703ReplayTools
                         var files = Directory.GetFiles(args[0], "*.n42", SearchOption.AllDirectories);
                         foreach (var file in files)
                         {
-                            algo.Procees(file);
+                            algo.Process(file);
                         }
                         break;
                     case 2:
@@ -47,11 +47,11 @@ namespace PM1703ReplayTools
                         }
 
                         algo = new Algorithm(args[0]);
-                        algo.Procees(args[1]);
+                        algo.Process(args[1]);
                         
                         break;
                     default:
-                        throw new ArgumentException(Messages.NotEnoughtParams);
+                        throw new ArgumentException(Messages.NotEnoughParams);
                 }
                 
                 algo.PrintResult();

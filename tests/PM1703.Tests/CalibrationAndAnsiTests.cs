@@ -151,7 +151,7 @@ namespace PM1703.Tests
             // файл захвата - вход PM1703ReplayTools
             var file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".n42");
             data.SaveToFile(file);
-            new PM1703ReplayTools.Algorithm(Path.Combine(Root.Path, "PM1703ReplayTools", "example", "settings.set")).Procees(file);
+            new PM1703ReplayTools.Algorithm(Path.Combine(Root.Path, "PM1703ReplayTools", "example", "settings.set")).Process(file);
             var output = file.Replace(".n42", "_output.n42");
             var replayed = InstrumentData.LoadFromFile(output);
             File.Delete(file);

@@ -109,11 +109,11 @@ namespace PM1703.Tests
             var hot = Path.Combine(_dir, "hot.n42");
             data.SaveToFile(hot);
 
-            new Algorithm(settings).Procees(hot);
+            new Algorithm(settings).Process(hot);
             var alone = Alarms(hot);
             var algorithm = new Algorithm(settings);
-            algorithm.Procees(source);
-            algorithm.Procees(hot);
+            algorithm.Process(source);
+            algorithm.Process(hot);
             Assert.Equal(alone, Alarms(hot));
         }
 
@@ -124,7 +124,7 @@ namespace PM1703.Tests
             Assert.Contains(string.Format(Messages.DirectoryNotExists, missing), Run(missing));
             Assert.Contains(string.Format(Messages.SettingsFileNotExists, _dir), Run(_dir));
             Assert.Contains(string.Format(Messages.FileNotExists, missing), Run(missing, missing));
-            Assert.Contains(Messages.NotEnoughtParams, Run());
+            Assert.Contains(Messages.NotEnoughParams, Run());
 
             var settings = Path.Combine(_dir, "bad.set");
             File.WriteAllText(settings, "not xml");
