@@ -162,7 +162,7 @@ namespace PM1703MO1BTWorkerLibrary
         public ushort TemperatureCorrection { get; set; }
 
         private bool _hasNeutronDetector;
-        private bool _GM;
+        private bool _gm;
         private bool _bluetooth;
         private bool _thresholds;
         private bool _signaling;
@@ -184,7 +184,7 @@ namespace PM1703MO1BTWorkerLibrary
             {
                 _settingsPermissions = value;
                 _hasNeutronDetector = SettingsPermissions.HasFlag(SettingsPermissions.HasNeutronDetector);
-                _GM = SettingsPermissions.HasFlag(SettingsPermissions.GM);
+                _gm = SettingsPermissions.HasFlag(SettingsPermissions.GM);
                 _bluetooth = SettingsPermissions.HasFlag(SettingsPermissions.Bluetooth);
                 _thresholds = SettingsPermissions.HasFlag(SettingsPermissions.Thresholds);
                 _signaling = SettingsPermissions.HasFlag(SettingsPermissions.Signaling);
@@ -312,10 +312,10 @@ namespace PM1703MO1BTWorkerLibrary
         [XmlIgnore]
         public bool GM
         {
-            get { return _GM; }
+            get { return _gm; }
             set
             {
-                _GM = value;
+                _gm = value;
                 SetSettingsPermissions(value, SettingsPermissions.GM);
             }
         }

@@ -78,7 +78,7 @@ namespace PM1703MO1BTWorkerLibrary
 
         public event EventHandler<TempratureTableEventArgs> ReadTempratureTableCompleted;
 
-        public event EventHandler<DetecotrInfoEventArgs> ReceivedDetectorInfo;
+        public event EventHandler<DetectorInfoEventArgs> ReceivedDetectorInfo;
 
         public event EventHandler<HistoryRowsEventArgs> ReadHistoryCompleted;
 
@@ -132,7 +132,7 @@ namespace PM1703MO1BTWorkerLibrary
             byte[] data;
             Check(request(out data));
             if (_converter.HasError(data))
-                throw new SyntaxErrorException(new DeviceCmd((string)null, data).StringData);
+                throw new SyntaxErrorException(new DeviceCmd(null, data).StringData);
             return data;
         }
 
@@ -170,7 +170,7 @@ namespace PM1703MO1BTWorkerLibrary
             ushort[] verificationDates;
             Check(cm.GetVerificationDates(out verificationDates));
             ushort thresholdOffset;
-            Check(cm.GetThersholdOffset(out thresholdOffset));
+            Check(cm.GetThresholdOffset(out thresholdOffset));
             float coefficientDer;
             Check(cm.GetCoefficientDer(out coefficientDer));
 
@@ -191,8 +191,8 @@ namespace PM1703MO1BTWorkerLibrary
                 _converter.ConvertToHistoryInterval(Send(cm.GetHistoryInterval)),
                 _converter.ConvertToDouble(Send(cm.GetDer1Threshold)),
                 _converter.ConvertToDouble(Send(cm.GetDer2Threshold)),
-                _converter.ConverTotDerThresholdRange(Send(cm.GetDer1ThresholdRange)),
-                _converter.ConverTotDerThresholdRange(Send(cm.GetDer2ThresholdRange)),
+                _converter.ConvertToDerThresholdRange(Send(cm.GetDer1ThresholdRange)),
+                _converter.ConvertToDerThresholdRange(Send(cm.GetDer2ThresholdRange)),
                 _converter.ConvertToDouble(Send(cm.GetBatteryVoltage)),
                 _converter.ConvertToDouble(Send(cm.GetBatteryVoltageThreshold)),
                 _converter.ConvertToUInt16(Send(cm.GetGammaChannelThreshold)),
@@ -200,7 +200,7 @@ namespace PM1703MO1BTWorkerLibrary
                 _converter.ConvertToWindowRange(Send(cm.GetNeutronChannelBoundaries)),
                 _converter.ConvertToUInt16(Send(cm.GetSearchThresholdGammaFor09Mode)),
                 _converter.ConvertToSigma(Send(cm.GetSearchThresholdNeutronFor09Mode)),
-                _converter.ConvertToUInt16(Send(cm.GetGammaDetectorThershold)),
+                _converter.ConvertToUInt16(Send(cm.GetGammaDetectorThreshold)),
                 thresholdOffset,
                 _converter.ConvertToDouble(Send(cm.GetDoseThreshold)),
                 coefficientDer);
@@ -253,7 +253,7 @@ namespace PM1703MO1BTWorkerLibrary
             Check(cm.SetNeutronChannelBoundaries(deviceData.NeutronChannelBoundaries));
             Check(cm.SetSearchThresholdGammaFor09Mode(deviceData.SearchThresholdGammaFor09Mode));
             Check(cm.SetSearchThresholdNeutronFor09Mode(deviceData.SearchThresholdNeutronFor09Mode));
-            Check(cm.SetThersholdOffset(deviceData.ThresholdOffset));
+            Check(cm.SetThresholdOffset(deviceData.ThresholdOffset));
 
             OnSentDeviceData();
         }
@@ -321,7 +321,7 @@ namespace PM1703MO1BTWorkerLibrary
             var info = _converter.ConvertToDetectorInfo(Send(_commandManager.GetDetectorInfo));
             if (info == null)
                 throw new DeviceExchangeException(ErrorId.IncorrectFormat);
-            Raise(ReceivedDetectorInfo, this, new DetecotrInfoEventArgs(info));
+            Raise(ReceivedDetectorInfo, this, new DetectorInfoEventArgs(info));
             return info;
         }
 
@@ -381,7 +381,7 @@ namespace PM1703MO1BTWorkerLibrary
             {
                 var data = Send((out byte[] d) => request(out d, fromBegin));
                 fromBegin = false;
-                var response = new DeviceResponse(new DeviceCmd((string)null, data).StringData);
+                var response = new DeviceResponse(new DeviceCmd(null, data).StringData);
                 var block = response.ToHistoryList().ToList();
                 result.AddRange(block);
                 var text = response.Text.ToUpper();
@@ -572,7 +572,7 @@ namespace PM1703MO1BTWorkerLibrary
 
         private static Dictionary<string, string> ParseFrame(byte[] frame)
         {
-            return new DeviceResponse(new DeviceCmd((string)null, frame).StringData).ToParameters();
+            return new DeviceResponse(new DeviceCmd(null, frame).StringData).ToParameters();
         }
 
         private void OnReceivedHeader(object sender, DataStreamEventArgs e)

@@ -21,7 +21,7 @@ namespace PM1703MO1BTWorkerLibrary
 
         event EventHandler<TempratureTableEventArgs> ReadTempratureTableCompleted; 
 
-        event EventHandler<DetecotrInfoEventArgs> ReceivedDetectorInfo;
+        event EventHandler<DetectorInfoEventArgs> ReceivedDetectorInfo;
 
         #endregion Events
 

@@ -23,10 +23,10 @@ namespace PM1703MO1BTWorkerLibrary.ConnectionObserver
 
             if (mbo != null)
             {
-                var dropPropValue = mbo.Properties["DeviceID"];
+                var deviceIdPropValue = mbo.Properties["DeviceID"];
                 var pnpPropValue = mbo.Properties["PNPDeviceID"];
 
-                var deviceInfo = new ComDeviceInfo(pnpPropValue.Value.ToString(), dropPropValue.Value.ToString());
+                var deviceInfo = new ComDeviceInfo(pnpPropValue.Value.ToString(), deviceIdPropValue.Value.ToString());
                 if (deviceInfo.PlugAndPlayId.Contains(_vid) && deviceInfo.PlugAndPlayId.Contains(_pid))
                 {
                     var deviceArgs = new ComDeviceInfoEventArgs(deviceInfo);

@@ -4,16 +4,12 @@ namespace PM1703MO1BTWorkerLibrary.Extensions
     {
         public static double Divide(this double val1, double val2)
         {
-            var res = (double)(decimal.Divide((decimal)val1, (decimal)val2));
-
-            return res;
+            return (double)decimal.Divide((decimal)val1, (decimal)val2);
         }
 
         public static double Multiply(this double val1, double val2)
         {
-            var res = (double)(decimal.Multiply((decimal)val1, (decimal)val2));
-
-            return res;
+            return (double)decimal.Multiply((decimal)val1, (decimal)val2);
         }
     }
 }

@@ -59,7 +59,7 @@ namespace PM1703MO1BTWorkerLibrary.History
             Code = ToHistoryEventCode((char)data[4]);
             CodeFromDevice = (char)data[4];
             Info = data[5];
-            CPS = (uint)(BitConverter.ToUInt16(data, 6));
+            CPS = BitConverter.ToUInt16(data, 6);
             DoseRate = BitConverter.ToSingle(data, 8);
             CPS_N = BitConverter.ToSingle(data, 12);
             Dose = BitConverter.ToDouble(data, 16);

@@ -93,7 +93,7 @@ namespace PM1703MO1BTWorkerLibrary.InternalManagement
                 crc ^= d;
                 for (var j = 0; j < 8; j++)
                 {
-                    if (((uint) crc & 1) == 0)
+                    if ((crc & 1) == 0)
                     {
                         crc >>= 1;
                     }
@@ -105,8 +105,7 @@ namespace PM1703MO1BTWorkerLibrary.InternalManagement
                 }
             }
 
-            var rez = (ushort)~crc;
-            return rez;
+            return (ushort)~crc;
 
         }
         internal static void ClearIncrement()

@@ -220,7 +220,7 @@ namespace PM1703MO1BTWorkerLibrary.InternalManagement
             return DeviceManager.SendData(cmd, out data);
         }
 
-        public bool GetGammaDetectorThershold(out byte[] data)
+        public bool GetGammaDetectorThreshold(out byte[] data)
         {
             _methodLogger.WriteLog(MethodBase.GetCurrentMethod());
 
@@ -229,7 +229,7 @@ namespace PM1703MO1BTWorkerLibrary.InternalManagement
             return DeviceManager.SendData(cmd, out data);
         }
 
-        public bool GetThersholdOffset(out ushort data)
+        public bool GetThresholdOffset(out ushort data)
         {
             _methodLogger.WriteLog(MethodBase.GetCurrentMethod());
 
@@ -409,7 +409,7 @@ namespace PM1703MO1BTWorkerLibrary.InternalManagement
             return DeviceManager.SendData(cmd, out respData);
         }
 
-        public bool SetThersholdOffset(ushort data)
+        public bool SetThresholdOffset(ushort data)
         {
             _methodLogger.WriteLog(MethodBase.GetCurrentMethod());
 
@@ -425,8 +425,7 @@ namespace PM1703MO1BTWorkerLibrary.InternalManagement
             byte[] intBytes = BitConverter.GetBytes(data);
             wordLo = BitConverter.ToUInt16(intBytes, 0);
             wordHi = BitConverter.ToUInt16(intBytes, 2);
-            var ret = WriteWordByAddress(16, wordLo) && WriteWordByAddress(18, wordHi);
-            return ret;
+            return WriteWordByAddress(16, wordLo) && WriteWordByAddress(18, wordHi);
         }
 
         public bool SetGammaChannelThreshold(ushort data)
@@ -601,11 +600,11 @@ namespace PM1703MO1BTWorkerLibrary.InternalManagement
                     return false;
                 }
 
-                var devResponse = new DeviceResponse(new DeviceCmd((string)null, response).StringData);
+                var devResponse = new DeviceResponse(new DeviceCmd(null, response).StringData);
                 foreach (var br in devResponse.ToMultidataList())
                 {
 
-                    if (!br.Contains("M_Sp"))
+                    if (!br.Contains(DeviceParameters.ParametersList[ParameterId.GammaSpectrum]))
                     {
                         try
                         {
@@ -641,7 +640,7 @@ namespace PM1703MO1BTWorkerLibrary.InternalManagement
                     return false;
                 }
 
-                var devResponse = new DeviceResponse(new DeviceCmd((string)null, response).StringData);
+                var devResponse = new DeviceResponse(new DeviceCmd(null, response).StringData);
                 foreach (var br in devResponse.ToMultidataList())
                 {
 
@@ -749,7 +748,7 @@ namespace PM1703MO1BTWorkerLibrary.InternalManagement
 
             try
             {
-                var devResp = new DeviceResponse(new DeviceCmd((string)null, respData).StringData);
+                var devResp = new DeviceResponse(new DeviceCmd(null, respData).StringData);
                 string word = devResp.ToMultidataList().LastOrDefault();
                 val = ushort.Parse(word, NumberStyles.HexNumber);
             }

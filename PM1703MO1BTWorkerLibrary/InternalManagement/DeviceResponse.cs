@@ -67,21 +67,21 @@ namespace PM1703MO1BTWorkerLibrary.InternalManagement
     /// <returns>список параметров</returns>
     private static Dictionary<string, string> MakeParameters(string text)
     {
-      var resulr = new Dictionary<string, string>();
-      var myRegex = new System.Text.RegularExpressions.Regex(@"\b(?<paramname>\w*)=(?<paramval>\S*)",
+      var result = new Dictionary<string, string>();
+      var regex = new System.Text.RegularExpressions.Regex(@"\b(?<paramname>\w*)=(?<paramval>\S*)",
                                                              System.Text.RegularExpressions.RegexOptions.
                                                                IgnoreCase);
-      var mc = myRegex.Matches(text);
+      var mc = regex.Matches(text);
       for (int i = 0; i < mc.Count; i++)
       {
         string key = mc[i].Result("${paramname}").Trim().ToUpper();
-        if (resulr.ContainsKey(key))
+        if (result.ContainsKey(key))
         {
           key = key + i.ToString("D");
         }
-        resulr[key] = mc[i].Result("${paramval}").Trim().ToUpper();
+        result[key] = mc[i].Result("${paramval}").Trim().ToUpper();
       }
-      return resulr;
+      return result;
     }
 
     /// <summary>

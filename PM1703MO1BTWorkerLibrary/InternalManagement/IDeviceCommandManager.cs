@@ -66,9 +66,9 @@ namespace PM1703MO1BTWorkerLibrary.InternalManagement
 
         bool GetDetectorInfo(out byte[] data);
 
-        bool GetGammaDetectorThershold(out byte[] data);
+        bool GetGammaDetectorThreshold(out byte[] data);
 
-        bool GetThersholdOffset(out ushort data);
+        bool GetThresholdOffset(out ushort data);
 
         bool GetCoefficientDer(out float data);
 
@@ -106,7 +106,7 @@ namespace PM1703MO1BTWorkerLibrary.InternalManagement
 
         bool SetDeviceWindowsTemperatureTables(List<TemperatureWindow> data);
 
-        bool SetThersholdOffset(ushort data);
+        bool SetThresholdOffset(ushort data);
 
         bool SetCoefficientDer(float data);
 

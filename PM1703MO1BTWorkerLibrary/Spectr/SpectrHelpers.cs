@@ -62,12 +62,12 @@ namespace PM1703MO1BTWorkerLibrary.Spectr
                                                spectr.CfB, spectr.CfC));
                     sw.WriteLine("$ENER_DATA:");
                     sw.WriteLine("2");
-                    var numberFormatInfoe = new NumberFormatInfo()
+                    var numberFormatInfo = new NumberFormatInfo()
                         {
                             NumberDecimalSeparator = ".",
                         };
-                    sw.WriteLine(String.Format(numberFormatInfoe, "{0:0.00#} 1408", (1408 - spectr.CfA) / spectr.CfB));
-                    sw.WriteLine(String.Format(numberFormatInfoe, "{0:0.00#} 344.28", (344.28 - spectr.CfA) / spectr.CfB));
+                    sw.WriteLine(String.Format(numberFormatInfo, "{0:0.00#} 1408", (1408 - spectr.CfA) / spectr.CfB));
+                    sw.WriteLine(String.Format(numberFormatInfo, "{0:0.00#} 344.28", (344.28 - spectr.CfA) / spectr.CfB));
                     sw.Flush();
                     sw.Close();
                 }

@@ -17,24 +17,24 @@ namespace PM1703MO1BTWorkerLibrary.TemperatureCalibration
         private double _coeffB;
         private CalibrationRangeCollection _calibrationRangeCollection;
 
-        private TempratureWorker(int equalTemepratureMinutes, int tempratureDelta)
+        private TempratureWorker(int equalTemperatureMinutes, int tempratureDelta)
         {
             _deviceWorker = DeviceWorker.Instance;
-            EqualTemperatureMinutes = equalTemepratureMinutes;
+            EqualTemperatureMinutes = equalTemperatureMinutes;
             TempratureDelta = tempratureDelta;
         }
 
-        public TempratureWorker(int equalTemepratureMinutes, int tempratureDelta, double coeffP, double coeffQ,
-                                double coeffB) : this(equalTemepratureMinutes, tempratureDelta)
+        public TempratureWorker(int equalTemperatureMinutes, int tempratureDelta, double coeffP, double coeffQ,
+                                double coeffB) : this(equalTemperatureMinutes, tempratureDelta)
         {
             _coeffP = coeffP;
             _coeffQ = coeffQ;
             _coeffB = coeffB;
         }
 
-        public TempratureWorker(int equalTemepratureMinutes, int tempratureDelta,
+        public TempratureWorker(int equalTemperatureMinutes, int tempratureDelta,
                                 CalibrationRangeCollection calibrationRangeCollection)
-            : this(equalTemepratureMinutes, tempratureDelta)
+            : this(equalTemperatureMinutes, tempratureDelta)
         {
             _calibrationRangeCollection = calibrationRangeCollection;
         }

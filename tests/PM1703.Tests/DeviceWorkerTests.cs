@@ -193,7 +193,7 @@ namespace PM1703.Tests
                 Assert.Equal(31, _worker.GetTemperature());
 
                 IDetectorInfo raised = null;
-                EventHandler<DetecotrInfoEventArgs> handler = (s, e) => raised = e.DetectorInfo;
+                EventHandler<DetectorInfoEventArgs> handler = (s, e) => raised = e.DetectorInfo;
                 _worker.ReceivedDetectorInfo += handler;
                 try
                 {

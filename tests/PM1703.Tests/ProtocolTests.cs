@@ -58,7 +58,7 @@ namespace PM1703.Tests
                 _converter.ConvertToSettingsPermissions(Answer("Flag1=0X0181")));
             Assert.Equal(AlarmSettings.Sound | AlarmSettings.CategorizationMode, _converter.ConvertToAlarmSettings(Answer("Flag2=0X4001")));
 
-            var range = _converter.ConverTotDerThresholdRange(Answer("der1<>=<0.1~100>"));
+            var range = _converter.ConvertToDerThresholdRange(Answer("der1<>=<0.1~100>"));
             Assert.Equal(0.1, range.Min);
             Assert.Equal(100, range.Max);
             Assert.Equal(new WindowRange(40, 250), _converter.ConvertToWindowRange(Answer("Win_N=40 250")));

@@ -29,26 +29,23 @@ namespace PM1703MO1BTWorkerLibrary.InternalManagement.Converters
 
         private String ConvertToString(Byte[] data)
         {
-            var ret = Encoding.ASCII.GetString(data);
-            return ret;
+            return Encoding.ASCII.GetString(data);
         }
 
         private DeviceFlag1 ConvertToDeviceFlag1(Byte[] data)
         {
-            var ret = (DeviceFlag1)BitConverter.ToUInt16(data, 0);
-            return ret;
+            return (DeviceFlag1)BitConverter.ToUInt16(data, 0);
         }
 
         private DeviceFlag2 ConvertToDeviceFlag2(Byte[] data)
         {
-            var ret = (DeviceFlag2)BitConverter.ToUInt16(data, 0);
-            return ret;
+            return (DeviceFlag2)BitConverter.ToUInt16(data, 0);
         }
 
         private DateTime ToHistoryTime(Byte x1, Byte x2, Byte x3, Byte x4)
         {
-            UInt32 epsilon = (((UInt32)(x4) * 256 + (UInt32)x3) * 256 + (UInt32)x2) * 256 + (UInt32)x1;
-            return new DateTime(1999, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddSeconds(epsilon);
+            UInt32 seconds = (((UInt32)(x4) * 256 + (UInt32)x3) * 256 + (UInt32)x2) * 256 + (UInt32)x1;
+            return new DateTime(1999, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddSeconds(seconds);
         }
 
         private DeviceWindowCollection GetWindowCollection(ushort[] data)
@@ -148,10 +145,10 @@ namespace PM1703MO1BTWorkerLibrary.InternalManagement.Converters
         {
             var lst = new List<HistoryEvent>();
 
-            for (int i = 0; i < data.Length / 32; i++)
+            for (int i = 0; i < data.Length / HistoryEvent.EVENT_LENGTH; i++)
             {
-                byte[] td = new byte[32];
-                Array.Copy(data, i * 32, td, 0, 32);
+                byte[] td = new byte[HistoryEvent.EVENT_LENGTH];
+                Array.Copy(data, i * HistoryEvent.EVENT_LENGTH, td, 0, HistoryEvent.EVENT_LENGTH);
                 var model = new HistoryEvent(td);
 
                 if (model.CodeFromDevice == 'S')
@@ -282,7 +279,7 @@ namespace PM1703MO1BTWorkerLibrary.InternalManagement.Converters
             return ret;
         }
 
-        public IValueRange<double> ConverTotDerThresholdRange(byte[] data)
+        public IValueRange<double> ConvertToDerThresholdRange(byte[] data)
         {
             var model = new DeviceCmd(null, data);
             var splt = model.StringData.Split(new[]
@@ -322,8 +319,7 @@ namespace PM1703MO1BTWorkerLibrary.InternalManagement.Converters
         {
             var model = new DeviceCmd(null, data);
             string pattern = @"BDG=(?<cps>\d+)CPS\~(?<accuracy>\d+)\sDER=(?<der>.+)mkSv\/h\stemp(?<temperature>[\-\+]?\d+)\sTime(?<time>[\-\+]?\d+)";
-            var tt = model.StringData;
-            var m = Regex.Match(tt, pattern);
+            var m = Regex.Match(model.StringData, pattern);
             if (m.Success)
             {
                 var cps = Int32.Parse(m.Groups["cps"].Value);
@@ -335,8 +331,7 @@ namespace PM1703MO1BTWorkerLibrary.InternalManagement.Converters
                 {
                     time = UInt16.MaxValue + time;
                 }
-                var ret = new DetectorInfo(cps, accuracy, der, temperature, TimeSpan.FromSeconds(time));
-                return ret;
+                return new DetectorInfo(cps, accuracy, der, temperature, TimeSpan.FromSeconds(time));
             }
             return null;
         }

@@ -71,7 +71,7 @@ namespace PM1703MO1BTWorkerLibrary.InternalManagement.Converters
         /// <summary>
         /// Конвертирует диапазон порога неспр.
         /// </summary>
-        IValueRange<double> ConverTotDerThresholdRange(byte[] data);
+        IValueRange<double> ConvertToDerThresholdRange(byte[] data);
 
         /// <summary>
         /// Конвертирует диапазон окна.

@@ -5,11 +5,11 @@ namespace PM1703MO1BTWorkerLibrary
     /// <summary>
     /// Аргументы события <see cref="IDeviceWorker.ReceivedDetectorInfo"/>
     /// </summary>
-    public class DetecotrInfoEventArgs : EventArgs
+    public class DetectorInfoEventArgs : EventArgs
     {
         public IDetectorInfo DetectorInfo { get; private set; }
 
-        public DetecotrInfoEventArgs(IDetectorInfo detectorInfo)
+        public DetectorInfoEventArgs(IDetectorInfo detectorInfo)
         {
             DetectorInfo = detectorInfo;
         }
