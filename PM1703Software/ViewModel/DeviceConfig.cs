@@ -31,7 +31,7 @@ namespace PM1703Software.ViewModel
 		private VerificationDateCollection _verificationDates;
 		private AlarmSettings _alarmSettings;
 		private TimeSpan _historyIntervalT;
-		private bool _HistoryEna;
+		private bool _historyEna;
 		private double _der1Threshold;
 		private double _der2Threshold;
 		private double _doseThreshold;
@@ -252,7 +252,7 @@ namespace PM1703Software.ViewModel
 		{
 			get
 			{
-				if (!_HistoryEna)
+				if (!_historyEna)
 				{
 					return TimeSpan.FromSeconds(0);
 				}
@@ -275,11 +275,11 @@ namespace PM1703Software.ViewModel
 		{
 			get
 			{
-				return _HistoryEna;
+				return _historyEna;
 			}
 			set
 			{
-				_HistoryEna = value;
+				_historyEna = value;
 				RaisePropertyChanged(() => HistoryEna);
 				RaisePropertyChanged(() => HistoryIntervalT);
 				Parent.DevData.HistoryInterval = (ushort) HistoryIntervalT.TotalSeconds;
@@ -811,8 +811,7 @@ namespace PM1703Software.ViewModel
 		{
 			get
 			{
-				var par = Parent;
-				return par != null && par.IsBusy;
+				return Parent != null && Parent.IsBusy;
 			}
 		}
 

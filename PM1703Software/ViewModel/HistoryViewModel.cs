@@ -480,7 +480,7 @@ namespace PM1703Software.ViewModel
             var historyViewList = HistoryRowCollection;
             HistoryView = (CollectionView) CollectionViewSource.GetDefaultView(historyViewList);
             HistoryView.CurrentChanged += HistoryViewOnCurrentChanged;
-            HistoryView.Filter = MyFilterAction;
+            HistoryView.Filter = FilterHistoryRow;
 
             RaisePropertyChanged(() => HistoryView);
         }
@@ -506,7 +506,7 @@ namespace PM1703Software.ViewModel
         /// <summary>
         /// Определяет, является ли событие истории типом, переданным в параметре numberOfType
         /// </summary>
-        private bool IsEventyType(HistoryType historyType, int numberOfType)
+        private bool IsEventType(HistoryType historyType, int numberOfType)
         {
             var result = false;
             switch (numberOfType)
@@ -583,13 +583,13 @@ namespace PM1703Software.ViewModel
             return result;
         }
 
-        private bool MyFilterAction(object sender)
+        private bool FilterHistoryRow(object sender)
         {
             if (!_applyfilters) return true;
             var item = sender as IHistoryRow;
             if (item == null) return true;
             return (SelectedHistoryEventsDictionary.Count == 0 ||
-                    SelectedHistoryEventsDictionary.Any(p => IsEventyType(item.Type, (int) p.Item2))) &&
+                    SelectedHistoryEventsDictionary.Any(p => IsEventType(item.Type, (int) p.Item2))) &&
                    item.Time >= DateFrom && item.Time <= DateTo;
         }
 

@@ -151,7 +151,7 @@ namespace PM1703Software.ViewModel
 
         public Status Status
         {
-            get { return Status.Inctance; }
+            get { return Status.Instance; }
         }
 
         /// <summary>

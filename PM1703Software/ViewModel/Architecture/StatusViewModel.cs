@@ -34,10 +34,10 @@ namespace PM1703Software.ViewModel.Architecture
         };
         static Status()
         {
-            Inctance = new Status();
+            Instance = new Status();
         }
         private Status() { }
-        public static Status Inctance
+        public static Status Instance
         {
             get;
             private set;
