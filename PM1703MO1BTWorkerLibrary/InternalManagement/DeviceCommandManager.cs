@@ -561,9 +561,7 @@ namespace PM1703MO1BTWorkerLibrary.InternalManagement
             _methodLogger.WriteLog(MethodBase.GetCurrentMethod());
 
             ushort valLo, valHi;
-            bool result;
-
-            result = ReadWordByAddress(16, out valLo) & ReadWordByAddress(18, out valHi);
+            var result = ReadWordByAddress(16, out valLo) & ReadWordByAddress(18, out valHi);
             byte[] intBytes = new byte[4];
             Array.Copy(BitConverter.GetBytes(valLo), 0, intBytes, 0, 2);
             Array.Copy(BitConverter.GetBytes(valHi), 0, intBytes, 2, 2);

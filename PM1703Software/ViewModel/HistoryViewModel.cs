@@ -477,8 +477,7 @@ namespace PM1703Software.ViewModel
             if (HistoryView != null)
                 HistoryView.CurrentChanged -= HistoryViewOnCurrentChanged;
 
-            var historyViewList = HistoryRowCollection;
-            HistoryView = (CollectionView) CollectionViewSource.GetDefaultView(historyViewList);
+            HistoryView = (CollectionView) CollectionViewSource.GetDefaultView(HistoryRowCollection);
             HistoryView.CurrentChanged += HistoryViewOnCurrentChanged;
             HistoryView.Filter = FilterHistoryRow;
 
