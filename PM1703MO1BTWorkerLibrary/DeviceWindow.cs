@@ -36,7 +36,7 @@ namespace PM1703MO1BTWorkerLibrary
 
         public int GetHashCode(IDeviceWindow obj)
         {
-            return WindowNumber.GetHashCode() + Value.GetHashCode();
+            return obj.WindowNumber.GetHashCode() + obj.Value.GetHashCode();
         }
 
         public override string ToString()

@@ -77,10 +77,12 @@ namespace PM1703MO1BTWorkerLibrary.ConnectionObserver
                 ports = searcher.Get();
 
             var result = new List<IComDeviceInfo>();
+            using (ports)
             foreach(var port in ports)
             {
                 string pnpDeviceID = (string)port.GetPropertyValue("PNPDeviceID");
                 string dropDeviceID = (string)port.GetPropertyValue("DeviceID");
+                port.Dispose();
                 if (pnpDeviceID.Contains(_pid) && pnpDeviceID.Contains(_vid))
                 {
                     result.Add(new ComDeviceInfo(pnpDeviceID, dropDeviceID));
@@ -97,6 +99,7 @@ namespace PM1703MO1BTWorkerLibrary.ConnectionObserver
             HasConnected = null;
             HasDisconnected = null;
             _managementEventWatcher.Stop();
+            _managementEventWatcher.Dispose();
         }
 
 

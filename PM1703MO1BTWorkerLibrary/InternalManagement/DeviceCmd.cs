@@ -56,9 +56,12 @@ namespace PM1703MO1BTWorkerLibrary.InternalManagement
             var reg = new Regex(string.Format("\\b(?<dtype>{0}\\w*)\\s*{1}(?<number>\\d*)\\s*\\{2}(?<count>\\d*)\\s*(?<data>[^\\0]+?)\\s*{3}(?<crc>\\d*)",DEVICE_TYPE,SERIAL_CHAR,COUNT_CHAR,CRC_TXT), RegexOptions.IgnoreCase);
             var match = reg.Match(textStr);
             ushort crc = GetCrc(textStr.Substring(match.Groups["dtype"].Index, match.Groups["crc"].Index - match.Groups["dtype"].Index));
-            
+            ushort receivedCrc;
+            if (!match.Success || !ushort.TryParse(match.Groups["crc"].Value, out receivedCrc))
+                throw new DeviceExchangeException(ErrorId.IncorrectFormat);
+
             //Проверка CRC
-            if (crc != ushort.Parse(match.Result("${crc}")))
+            if (crc != receivedCrc)
                 throw new DeviceExchangeException(ErrorId.Crc);
 
             StringData = match.Result("${data}").Trim();

@@ -148,6 +148,9 @@ namespace PM1703MO1BTWorkerLibrary.InternalManagement
           }
           catch (Exception)
           {
+            // пустое слово (двойной пробел) пропускаем, испорченное - ошибка формата
+            if (item.Length > 0)
+              throw;
           }
         }
 

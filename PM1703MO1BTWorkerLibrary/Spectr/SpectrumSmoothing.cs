@@ -23,7 +23,7 @@ namespace PM1703MO1BTWorkerLibrary.Spectr
             {
                 double x = 0;
                 int start_idx, end_idx, window_size;
-                if (i < pad)
+                if (i < pad && 2*i < data_count)
                 {
                     start_idx = 0;
                     end_idx = 2*i;

@@ -5,6 +5,7 @@
 // "DeviceID=<имя порта>" и "PNPDeviceID=<идентификатор PnP>" (их пишет стенд прибора).
 using System.Collections;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -59,7 +60,7 @@ namespace System.Management
         public string ClassName { get; private set; }
     }
 
-    public class ManagementBaseObject
+    public class ManagementBaseObject : Component
     {
         internal ManagementBaseObject(string className, Dictionary<string, object> values)
         {
@@ -77,7 +78,7 @@ namespace System.Management
         }
     }
 
-    public class ManagementObjectCollection : IEnumerable
+    public class ManagementObjectCollection : IEnumerable, IDisposable
     {
         private readonly List<ManagementBaseObject> _objects;
 
@@ -94,6 +95,10 @@ namespace System.Management
         IEnumerator IEnumerable.GetEnumerator()
         {
             return GetEnumerator();
+        }
+
+        public void Dispose()
+        {
         }
     }
 
@@ -176,7 +181,7 @@ namespace System.Management
     /// опрашивает реестр портов раз в WITHIN секунд и сообщает о созданных и удалённых экземплярах
     /// (запрос программы один: события экземпляров Win32_SerialPort)
     /// </summary>
-    public class ManagementEventWatcher
+    public class ManagementEventWatcher : Component
     {
         private readonly TimeSpan _within;
         private Timer _timer;

@@ -97,7 +97,7 @@ namespace PM1703.Tests
             Assert.Equal(5, info.Accuracy);
             Assert.Equal(0.12, info.Der);
             Assert.Equal(-7, info.Temperature);
-            Assert.Equal(TimeSpan.FromSeconds(ushort.MaxValue - 6), info.SpectrumAccumulationTime);
+            Assert.Equal(TimeSpan.FromSeconds(ushort.MaxValue + 1 - 6), info.SpectrumAccumulationTime);
             Assert.Null(_converter.ConvertToDetectorInfo(Answer("info=SYNTAX ERR")));
         }
 

@@ -329,7 +329,7 @@ namespace PM1703MO1BTWorkerLibrary.InternalManagement.Converters
                 var time = Int32.Parse(m.Groups["time"].Value);
                 if (time < 0)
                 {
-                    time = UInt16.MaxValue + time;
+                    time = UInt16.MaxValue + 1 + time;
                 }
                 return new DetectorInfo(cps, accuracy, der, temperature, TimeSpan.FromSeconds(time));
             }
