@@ -72,12 +72,13 @@ namespace PM1703ReplayTools.ANSI
         {
             try
             {
-                XmlTextReader reader = new XmlTextReader(filename) { XmlResolver = null };
-                XmlSerializer ser = new XmlSerializer(typeof(InstrumentData));
-                var obj = (InstrumentData)ser.Deserialize(reader);
-                reader.Close();
-                return obj;
-
+                using (XmlTextReader reader = new XmlTextReader(filename) { XmlResolver = null })
+                {
+                    XmlSerializer ser = new XmlSerializer(typeof(InstrumentData));
+                    var obj = (InstrumentData)ser.Deserialize(reader);
+                    reader.Close();
+                    return obj;
+                }
             }
             catch (Exception)
             {
@@ -92,7 +93,7 @@ namespace PM1703ReplayTools.ANSI
 
             var data = new InstrumentData();
            
-            int numberOfDetectors = random.Next(1, 2);
+            int numberOfDetectors = random.Next(1, 3);
             data.DetectorsInformation = new DetectorInformation[numberOfDetectors];
             for (int i = 0; i < numberOfDetectors; i++)
             {
@@ -210,10 +211,12 @@ namespace PM1703ReplayTools.ANSI
         {
             try
             {
-                XmlWriter writer = new XmlTextWriter(filename, null);
-                XmlSerializer ser = new XmlSerializer(typeof(InstrumentData));
-                ser.Serialize(writer, this);
-                writer.Close();
+                using (XmlWriter writer = new XmlTextWriter(filename, null))
+                {
+                    XmlSerializer ser = new XmlSerializer(typeof(InstrumentData));
+                    ser.Serialize(writer, this);
+                    writer.Close();
+                }
             }
             catch (Exception)
             {

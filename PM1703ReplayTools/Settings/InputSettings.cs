@@ -47,12 +47,13 @@ namespace PM1703ReplayTools.Settings
         {
             try
             {
-                XmlTextReader reader = new XmlTextReader(filename) { XmlResolver = null };
-                XmlSerializer ser = new XmlSerializer(typeof(InputSettings));
-                var obj = (InputSettings)ser.Deserialize(reader);
-                reader.Close();
-                return obj;
-                
+                using (XmlTextReader reader = new XmlTextReader(filename) { XmlResolver = null })
+                {
+                    XmlSerializer ser = new XmlSerializer(typeof(InputSettings));
+                    var obj = (InputSettings)ser.Deserialize(reader);
+                    reader.Close();
+                    return obj;
+                }
             }
             catch(Exception)
             {
@@ -64,10 +65,12 @@ namespace PM1703ReplayTools.Settings
         {
             try
             {
-                XmlWriter writer = new XmlTextWriter(filename, Encoding.Unicode);
-                XmlSerializer ser = new XmlSerializer(typeof(InputSettings));
-                ser.Serialize(writer, this);
-                writer.Close();
+                using (XmlWriter writer = new XmlTextWriter(filename, Encoding.Unicode))
+                {
+                    XmlSerializer ser = new XmlSerializer(typeof(InputSettings));
+                    ser.Serialize(writer, this);
+                    writer.Close();
+                }
             }
             catch(Exception)
             {
