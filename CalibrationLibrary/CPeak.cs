@@ -122,11 +122,7 @@ namespace CalibrationCalculationLibrary
             if (roughCentr <= 0) throw new ArgumentException("can't calculate approximate Centroid value");
 
             #region calculate approximate FWHM value
-            var roughFwhm = Calibration.GetEnergyValue(roughCentr);
-            if (roughFwhm > 0)
-            {
-                roughFwhm = Math.Sqrt(roughFwhm);
-            }
+            var roughFwhm = Calibration.GetFwhmValue(roughCentr);
             if (roughFwhm < MIN_FWHM_VALUE)
             {
                 roughFwhm = MIN_FWHM_VALUE;
@@ -626,7 +622,7 @@ namespace CalibrationCalculationLibrary
 
             var minPeak = new KeyValuePair<int, double>((int)backup,
                                                         GetSpectrumGaussSquareArea(newPeakInfo));
-            if (minPeak.Key < 0)
+            if (minPeak.Value < 0)
                 throw new Exception();
 
             var naccur = 1;
