@@ -76,7 +76,6 @@ namespace PM1703ReplayTools.ANSI
                 {
                     XmlSerializer ser = new XmlSerializer(typeof(InstrumentData));
                     var obj = (InstrumentData)ser.Deserialize(reader);
-                    reader.Close();
                     return obj;
                 }
             }
@@ -215,7 +214,6 @@ namespace PM1703ReplayTools.ANSI
                 {
                     XmlSerializer ser = new XmlSerializer(typeof(InstrumentData));
                     ser.Serialize(writer, this);
-                    writer.Close();
                 }
             }
             catch (Exception)

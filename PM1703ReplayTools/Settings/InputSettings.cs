@@ -51,7 +51,6 @@ namespace PM1703ReplayTools.Settings
                 {
                     XmlSerializer ser = new XmlSerializer(typeof(InputSettings));
                     var obj = (InputSettings)ser.Deserialize(reader);
-                    reader.Close();
                     return obj;
                 }
             }
@@ -69,7 +68,6 @@ namespace PM1703ReplayTools.Settings
                 {
                     XmlSerializer ser = new XmlSerializer(typeof(InputSettings));
                     ser.Serialize(writer, this);
-                    writer.Close();
                 }
             }
             catch(Exception)
